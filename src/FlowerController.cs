@@ -1,0 +1,76 @@
+using UnityEngine;
+
+public class FlowerController : MonoBehaviour {
+
+	private Animator _Animator;
+	public int CharacterIndex;
+	private GameManager _GameManager;
+	private int[] ThisLevel;
+
+	// Use this for initialization
+	void Start () {
+		_Animator = GetComponent<Animator> ();
+		if (GameManager.Instance) {
+			ShowFlowers();
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+		if(!GameManager.Instance)
+			return;
+	}
+
+	void ShowFlowers()
+	{
+		int tPopLevel = 0;
+		if (CharacterIndex == 0) {
+			ThisLevel= GameManager.Instance.Heidi;
+		}
+		if (CharacterIndex == 1) {
+			ThisLevel= GameManager.Instance.GrandPa;
+		}
+		if (CharacterIndex == 2) {
+			ThisLevel= GameManager.Instance.Peter;
+		}
+		if (CharacterIndex == 3) {
+			ThisLevel= GameManager.Instance.Joseph;
+		}
+		if (CharacterIndex == 4) {
+			ThisLevel= GameManager.Instance.Goat;
+		}		
+		// Each character's array is indexed by LastState; a CharacterIndex outside 0–4 leaves
+		// ThisLevel null.
+		tPopLevel = ThisLevel[GameManager.Instance.LastState];
+		// The first showing per character plays the pop animation and marks it popped; later
+		// showings use the static Show triggers.
+		if (GameManager.Instance.Popped [CharacterIndex] == 0) {
+			if(tPopLevel == 0)
+				_Animator.SetTrigger ("Show_None");
+			else
+			{
+				if(tPopLevel == 1)
+					_Animator.SetTrigger ("Pop_01");
+				if(tPopLevel == 2)
+					_Animator.SetTrigger ("Pop_02");
+				// Any level of 3 or more shows the top flower.
+				if(tPopLevel >= 3)
+					_Animator.SetTrigger ("Pop_03");
+			}
+			GameManager.Instance.Popped [CharacterIndex] = 1;
+		} else {
+			if(tPopLevel == 0)
+				_Animator.SetTrigger ("Show_None");
+			else
+			{
+				if(tPopLevel == 1)
+					_Animator.SetTrigger ("Show_01");
+				if(tPopLevel == 2)
+					_Animator.SetTrigger ("Show_02");
+				if(tPopLevel >= 3)
+					_Animator.SetTrigger ("Show_03");
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which icon a listening prompt shows.
+/// </summary>
+public enum ListenIconType
+{
+	Heidi,
+	Game
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Names of the clips used by the sound manager.
+/// </summary>
+enum SoundClips
+{
+	animalSound,
+	correctSFX,
+	wrongSFX
+}
