@@ -10,6 +10,7 @@ public class GoatAnimationStateController : MonoBehaviour {
 
 	public enum GoatStandStates {Idle, ShakingHead, Chewing, Bleating, Walking, Eating};
 	public enum GoatSitStates {Idle, ShakingHead, Looking, Sleeping, Bleating};
+	public enum GoatAnimationState {ShakingHead, Bleating};
 
 	private int standState;
 	private int sitState;
@@ -70,6 +71,23 @@ public class GoatAnimationStateController : MonoBehaviour {
 			SetStandState((GoatStandStates)state, willAnimLoop);
 		}
         // Any state other than idle resets the speed to 1.
+        animator.speed = (sitState == 0 && standState == 0) ? IdleSpeed : 1.0f;
+	}
+
+	/// <summary>
+	/// Plays the named state in the current pose; the stand and sit enums number it differently, so
+	/// it is matched by name.
+	/// </summary>
+	public void SetState(GoatAnimationState state, bool willAnimLoop = false)
+	{
+		if(sitting)
+		{
+			SetSitState((GoatSitStates)System.Enum.Parse(typeof(GoatSitStates), state.ToString()), willAnimLoop);
+		}
+		if(standing)
+		{
+			SetStandState((GoatStandStates)System.Enum.Parse(typeof(GoatStandStates), state.ToString()), willAnimLoop);
+		}
         animator.speed = (sitState == 0 && standState == 0) ? IdleSpeed : 1.0f;
 	}
 }

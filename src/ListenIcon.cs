@@ -5,7 +5,9 @@ public enum ListenIconType
 {
     Heidi,
     Menu,
-    Game
+    Game,
+    ActionIcon,
+    DefaultIcon
 }
 
 /// <summary>

@@ -1,8 +1,0 @@
-/// <summary>
-/// Which icon a listening prompt shows.
-/// </summary>
-public enum ListenIconType
-{
-	Heidi,
-	Game
-}
