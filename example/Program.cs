@@ -11,6 +11,9 @@ namespace Example
 	{
 		public static void Main(string[] args)
 		{
+			// Without a setting, the expansion file is the placeholder shipped beside the host.
+			if (Environment.GetEnvironmentVariable("OBB_PATH") == null)
+				Environment.SetEnvironmentVariable("OBB_PATH", System.IO.Path.Combine(AppContext.BaseDirectory, "obb"));
 			Host host = new Host(Console.WriteLine);
 			host.Start(args.Length > 0 ? args[0] : "0");
 			host.Run(Console.In);
