@@ -60,7 +60,8 @@ namespace Example
 			}
 			catch (Exception e)
 			{
-				print("error: " + line.Trim() + ": " + e.Message);
+				if (e is System.Reflection.TargetInvocationException) e = e.InnerException;
+				print("error: " + line.Trim() + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0].Trim());
 			}
 		}
 
@@ -225,6 +226,12 @@ namespace Example
 			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
+		static string Short(string text)
+		{
+			text = text.Replace("\n", "\\n");
+			return text.Length > 60 ? text.Substring(0, 60) + "..." : text;
+		}
+
 		/// <summary>What the show command prints of an object's state.</summary>
 		public static string Show(GameObject go)
 		{
@@ -234,9 +241,9 @@ namespace Example
 			Image image = go.GetComponent<Image>();
 			if (image != null) s.Add("image=" + Format(image.sprite) + " color=" + image.color + " fill=" + Format(image.fillAmount));
 			TextMesh tm = go.GetComponent<TextMesh>();
-			if (tm != null) s.Add("text=\"" + tm.text + "\"");
+			if (tm != null) s.Add("text=\"" + Short(tm.text) + "\"");
 			Text text = go.GetComponent<Text>();
-			if (text != null) s.Add("text=\"" + text.text + "\" color=" + text.color);
+			if (text != null) s.Add("text=\"" + Short(text.text) + "\" color=" + text.color + (text.enabled ? "" : " (hidden)"));
 			Slider slider = go.GetComponent<Slider>();
 			if (slider != null) s.Add("value=" + Format(slider.value));
 			Animator an = go.GetComponent<Animator>();

@@ -29,6 +29,30 @@ namespace Example
 			return c;
 		}
 
+		/// <summary>
+		/// A SpriteButton as the game's prefab has it: children text, shadow, sprite and overlay, an
+		/// Animator, and the callback sent to CallBackObj when it is tapped.
+		/// </summary>
+		public static SpriteButton Button(string name, Transform parent, Vector3 position, GameObject callBackObj, string function, string argument = "", int type = 0)
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null) go.transform.SetParent(parent, false);
+			go.transform.position = position;
+			Make("Text", go.transform, typeof(MeshRenderer), typeof(TextMesh));
+			Make("Shadow", go.transform, typeof(MeshRenderer), typeof(TextMesh));
+			Make("Sprite", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = BlankSprite(name);
+			Make("Overlay", go.transform, typeof(SpriteRenderer));
+			go.AddComponent<Animator>().stateLength = 0.25f;
+			SpriteButton button = go.AddComponent<SpriteButton>();
+			button.NormalSprite = go.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite;
+			button.ReleasedClip = BlankClip("button_release", 0.2f);
+			button.CallBackObj = callBackObj;
+			button.CallBackFunction = function;
+			button.CallBackString = argument;
+			button.CallBackType = type;
+			return button;
+		}
+
 		public static Sprite BlankSprite(string name, float width = 100f, float height = 100f)
 		{
 			Sprite s = Sprite.Create(new Texture2D((int)width, (int)height), new Rect(0f, 0f, width, height), new Vector2(0.5f, 0.5f));

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 using static Example.SceneKit;
 
 namespace Example
@@ -54,7 +55,7 @@ namespace Example
 			mixerObject.tag = "AudioMixer";
 			Add<Localization>(mixerObject).LocalFolders = LanguageFolders;
 			for (int i = 1; i <= 3; i++) Make("SfxObject0" + i, mixerObject.transform, typeof(AudioSource));
-			AudioMixer mixer = Add<AudioMixer>(mixerObject, "PlayerObject");
+			AudioMixer mixer = Add<AudioMixer>(mixerObject, "PlayerObject", "SfxObject01", "SfxObject02", "SfxObject03");
 			mixer.MusicTracks = music;
 			mixer.MusicLoops = Array.ConvertAll(music, m => true);
 			mixer.MusicAtStart = Array.ConvertAll(music, m => m == music[0]);
@@ -79,6 +80,110 @@ namespace Example
 			gm.SfxVolume = 1f;
 
 			Common(Clips("music_title"), Clips("voc_title", "voc_tutorial", "sfx_click"));
+			GameObject settings = SettingsMenu(null);
+			ToggleSubmenu menu = settings.GetComponent<ToggleSubmenu>();
+			menu.playBtnObj = Button("PlayButton", null, new Vector3(0f, -3f, 0f), settings, "GotoHUB").gameObject;
+			menu.settingsDropDownObj = Runtime.FindAny("SettingsButton");
+
+			// Language: the flag on the menu, the flag buttons of the language panel and their slider.
+			LanguageSelect language = Add<LanguageSelect>(Make("LanguageSelect"));
+			language.Flags = Array.ConvertAll(LanguageFolders, f => BlankSprite("flag_" + f));
+			language.SettingsObject = settings;
+			GameObject dialog = menu.LocalDialogue;
+			Veldavan.LanguageSelector selector = Add<Veldavan.LanguageSelector>(Make("LanguageSelector", dialog.transform, typeof(Slider)));
+			selector._Slider = selector.GetComponent<Slider>();
+			selector._NumberOfLanguage = 7;
+			selector._LanguageFlag = new GameObject[7];
+			selector._FlagPosition = new Transform[7];
+			for (int i = 0; i < 7; i++)
+			{
+				int index = i;
+				selector._FlagPosition[i] = Make("FlagSlot" + i, dialog.transform).transform;
+				selector._FlagPosition[i].position = new Vector3(-3f + i, 2f, 0f);
+				GameObject flag = new GameObject("Flag" + i, typeof(RectTransform), typeof(Image), typeof(Button));
+				flag.transform.SetParent(dialog.transform, false);
+				flag.GetComponent<Button>().onClick.AddListener(() => language.UpdateFlag(index));
+				flag.AddComponent<ButtonSounds>().OnTouchClip = 2;
+				selector._LanguageFlag[i] = flag;
+			}
+			Add<TitleLocal>(Make("Title", typeof(Image))).Titles = Array.ConvertAll(LanguageFolders, f => BlankSprite("title_" + f));
+			Add<LocalText>(Make("PlayText", typeof(Text))).LocalTexts = new[] { "Play", "Spelen", "Jouer", "Spielen", "Jugar", "JogarNEWLINE", "ИгратьNEWLINE" };
+			Add<AudioLevelManager>(Make("Ambience", typeof(AudioSource))).Level = 0.5f;
+
+			// Credits scroll up from y -6 to 8.
+			GameObject credits = menu.CreditsDialogue;
+			GameObject creditsText = Make("CreditsText", credits.transform, typeof(MeshRenderer), typeof(TextMesh), typeof(AssignText));
+			creditsText.transform.position = new Vector3(0f, -6f, 0f);
+			TitleScroll scroll = Add<TitleScroll>(creditsText, "Panel");
+			scroll.EndY = 8f;
+			scroll.ScrollSpeed = 2f;
+			scroll.Settings = settings;
+
+			// The parental gate in front of the links, and the publisher's logo.
+			GameObject gate = Make("ParentalGate", typeof(Animator));
+			gate.transform.position = new Vector3(6f, -4f, 0f);
+			Add<ParentalGate>(gate).SettingParent = settings;
+			GameObject logo = Make("PublisherLogo", typeof(Button));
+			logo.GetComponent<Button>().onClick.AddListener(Add<VeldemexLogo>(logo).OpenVeldemex);
+
+			// The time-trial board, with its start button, and what shows the full version.
+			GameObject trial = Make("TimeTrialTimer");
+			TimeTrial timeTrial = Add<TimeTrial>(trial);
+			timeTrial.LanguageText = new[] { "Time left: HERE", "Resterende tijd: HERE", "Temps restant : HERE", "Verbleibende Zeit: HERE", "Tiempo restante: HERE", "Tempo restante: HERE", "Осталось: HERE" };
+			Button("StartTrial", timeTrial._TimeTrialBoard.transform, new Vector3(4f, 3f, 0f), trial, "TimeTrialStart");
+			HideTimeTrialButton hide = Add<HideTimeTrialButton>(Make("TrialButtonHider"));
+			hide._TimeTrialGO = trial;
+			hide._InstanceOfGameManager = gm;
+			Make("FullVersionText", typeof(Text), typeof(FullVersionTextController)).GetComponent<Text>().enabled = false;
+
+			// The small parts of the screen.
+			Add<AlignMe>(Make("Logo", typeof(SpriteRenderer))).AlignX = true;
+			Runtime.FindAny("Logo").GetComponent<AlignMe>().AlignXValue = 0.5f;
+			SpriteController mountain = Add<SpriteController>(Make("Mountain", typeof(SpriteRenderer)));
+			mountain.SpriteColor = Color.white;
+			mountain.AlignY = true;
+			mountain.AlignYValue = -0.8f;
+			Indicator indicator = Add<Indicator>(Make("PlayIndicator"));
+			indicator.WaitDuration = 3f;
+			indicator.StayDuration = 1f;
+			TimerActivate birds = Add<TimerActivate>(Make("BirdTimer"));
+			birds.ActiveObject.AddComponent<AudioSource>().clip = BlankClip("sfx_birds");
+			birds.WaitRange = new Vector2(1f, 2f);
+			birds.EffectWait = 1f;
+			Add<RotateBehaviour>(Make("Sun")).RotationAmount = new Vector3(0f, 0f, 10f);
+			Make("Clouds", typeof(MeshRenderer), typeof(ScrollBehaviour));
+			SetAmbientLight ambient = Add<SetAmbientLight>(Make("Ambient"));
+			ambient.AmbientColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+			ambient.ActiveInEditor = true;
+			Make("VersionText", typeof(GUIText), typeof(AutoScaleGUIText));
+			Add<PreLoaderEffect>(Make("PreLoader")).Loader.SetActive(false);
+		}
+
+		/// <summary>
+		/// The settings drop-down: its button, the panels, the volume sliders, the reset and exit
+		/// prompts, all sending to ToggleSubmenu through SpriteButtons as in the game.
+		/// </summary>
+		static GameObject SettingsMenu(GameObject hubMenu)
+		{
+			GameObject settings = Make("Settings", typeof(Animator));
+			ToggleSubmenu menu = Add<ToggleSubmenu>(settings, "_Renderer");
+			menu.HUBMenu = hubMenu;
+			menu._Animator = settings.GetComponent<Animator>();
+			menu.OnTrigger = "On";
+			menu.OffTrigger = "Off";
+			menu.MusicVolume.AddComponent<Slider>();
+			menu.SfxVolume.AddComponent<Slider>();
+			menu.ChallengeNewObj = Make("ChallengeUnlocked", typeof(ChallengeUnlocked));
+			Fill(menu.ChallengeNewObj.GetComponent<ChallengeUnlocked>());
+			Button("SettingsButton", settings.transform, new Vector3(-6f, 4f, 0f), settings, "Toggle");
+			string[] panels = { "ToggleMusic", "ToggleSfx", "ToggleLocal", "ToggleCredits", "ToggleReset" };
+			for (int i = 0; i < panels.Length; i++)
+				Button(panels[i].Substring(6) + "Button", menu.Submenu.transform, new Vector3(-6f, 2.5f - 1.3f * i, 0f), settings, panels[i]);
+			Button("ResetYes", menu.ResetDialoge.transform, new Vector3(-3f, 0f, 0f), settings, "DoReset");
+			Button("ResetNo", menu.ResetDialoge.transform, new Vector3(-1.5f, 0f, 0f), settings, "ToggleReset");
+			Button("ExitYes", menu.backButtonExitPopUpObj.transform, new Vector3(1.5f, 0f, 0f), settings, "ExitGame");
+			Button("ExitNo", menu.backButtonExitPopUpObj.transform, new Vector3(3f, 0f, 0f), settings, "RemoveExitPopup");
+			return settings;
 		}
 	}
 }

@@ -19,7 +19,6 @@ public class LanguageSelect : MonoBehaviour
 	{
 		Index = GameManager.Instance.languageIndex;
 		UpdateFlag(Index);	// Sets the current flag
-		donotSaveOnFirstLaunch = true;
 	}
 	
 	/// <summary>

@@ -69,7 +69,8 @@ public class TimeTrial : MonoBehaviour
         int minu = Mathf.FloorToInt(GameManager.Instance.TOTALTRIALTIME / 60);
         if (!instance.TimeTrialOver())
         {
-            properTime = string.Format("{0:00}:{1:00}", (minu) - MinutesPassed, (60) - SecondPassed);
+            int secondsLeft = Mathf.CeilToInt(GameManager.Instance.TOTALTRIALTIME - dummy);
+            properTime = string.Format("{0:00}:{1:00}", secondsLeft / 60, secondsLeft % 60);
         }
         else
         {

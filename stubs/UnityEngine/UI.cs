@@ -31,7 +31,7 @@ namespace UnityEngine.UI
 {
 	using UnityEngine.Events;
 
-	public class Graphic : Behaviour
+	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
 		public Material material;
@@ -70,7 +70,7 @@ namespace UnityEngine.UI
 		public Color disabledColor;
 	}
 
-	public class Selectable : Behaviour
+	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
 		public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, disabledColor = Color.white };

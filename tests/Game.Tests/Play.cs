@@ -54,6 +54,10 @@ namespace Game.Tests
 
 		public static T Find<T>(string name) where T : Component { return Runtime.FindAny(name).GetComponent<T>(); }
 
+		public static GameObject Object(string name) { return Runtime.FindAny(name); }
+
+		public bool Printed(string line) { return Lines.Contains(line); }
+
 		public static GameManager Game { get { return GameManager.Instance; } }
 
 		public void Dispose()
