@@ -95,7 +95,9 @@ namespace Example
 					else Move(new Vector2(Screen.width * 0.2f, y), new Vector2(Screen.width * 0.8f, y));
 					break;
 				case "click":
-					Find(a[1]).GetComponent<Button>().onClick.Invoke();
+					GameObject clicked = Find(a[1]);
+					if (!clicked.activeInHierarchy) throw new ArgumentException(a[1] + " is not active");
+					clicked.GetComponent<Button>().onClick.Invoke();
 					break;
 				case "call":
 					GameObject target = Find(a[1]);
@@ -247,7 +249,7 @@ namespace Example
 			Slider slider = go.GetComponent<Slider>();
 			if (slider != null) s.Add("value=" + Format(slider.value));
 			Animator an = go.GetComponent<Animator>();
-			if (an != null) s.Add("animator{" + string.Join(", ", an.parameters.Select(p => p.Key + "=" + Format(p.Value))) + "} trigger=" + an.lastTrigger);
+			if (an != null) s.Add("animator{" + string.Join(", ", an.parameters.Select(p => p.Key + "=" + Format(p.Value))) + "} trigger=" + an.lastTrigger + (an.currentState.Length > 0 ? " state=" + an.currentState : ""));
 			foreach (AudioSource au in go.GetComponents<AudioSource>())
 				s.Add("clip=" + Format(au.clip) + " playing=" + au.isPlaying + " volume=" + Format(au.volume));
 			shaderGlow glow = go.GetComponent<shaderGlow>();

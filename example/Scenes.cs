@@ -26,6 +26,7 @@ namespace Example
 			for (int i = 0; i < Names.Length; i++) Runtime.AddScene(i, Names[i], null);
 			Runtime.AddScene(0, "SceneLoader", SceneLoader);
 			Runtime.AddScene(1, "Splash", Splash);
+			Runtime.AddScene(2, "HUB_Main", Hub);
 		}
 
 		static void SceneLoader()
@@ -33,9 +34,21 @@ namespace Example
 			Make("DownloadObbExample", typeof(DownloadObbExample));
 		}
 
-		/// <summary>What every scene with scripts holds: cameras, InputController, AudioMixer and "AudioController".</summary>
-		static void Common(AudioClip[] music, AudioClip[] sounds)
+		/// <summary>
+		/// What every scene with scripts holds: its copy of GameManager (the first to wake is kept),
+		/// cameras, InputController, AudioMixer and "AudioController".
+		/// </summary>
+		static GameManager Common(AudioClip[] music, AudioClip[] sounds)
 		{
+			GameManager gm = Add<GameManager>(Make("GameManager"), "TimeTrialGO");
+			gm.Joseph = new int[3];
+			gm.Heidi = new int[3];
+			gm.Peter = new int[3];
+			gm.GrandPa = new int[3];
+			gm.Goat = new int[3];
+			gm.MusicVolume = 1f;
+			gm.SfxVolume = 1f;
+
 			GameObject main = Make("Main Camera", typeof(Camera));
 			main.tag = "MainCamera";
 			main.transform.position = new Vector3(0f, 0f, -10f);
@@ -45,9 +58,12 @@ namespace Example
 
 			GameObject input = Make("InputController");
 			input.tag = "InputController";
-			InputController ic = Add<InputController>(input);
+			InputController ic = Add<InputController>(input, "ListenIcon");
 			ic.ShortTapTime = 0.3f;
 			ic.LongTapTime = 1f;
+			ic.ListenIcon = Make("ListenIcon", typeof(Animator));
+			ListenIcon listen = Add<ListenIcon>(ic.ListenIcon);
+			listen.SetListenIconToType(ListenIconType.Heidi);
 			ic.ListenIcon.SetActive(false);
 			ic.InputNotAllowedSprite.SetActive(false);
 
@@ -66,20 +82,12 @@ namespace Example
 			mixer.VolumeLevels = Array.ConvertAll(sounds, s => 1f);
 
 			Add<AudioController>(Make("AudioController"));
+			return gm;
 		}
 
 		static void Splash()
 		{
-			GameManager gm = Add<GameManager>(Make("GameManager"));
-			gm.Joseph = new int[3];
-			gm.Heidi = new int[3];
-			gm.Peter = new int[3];
-			gm.GrandPa = new int[3];
-			gm.Goat = new int[3];
-			gm.MusicVolume = 1f;
-			gm.SfxVolume = 1f;
-
-			Common(Clips("music_title"), Clips("voc_title", "voc_tutorial", "sfx_click"));
+			GameManager gm = Common(Clips("music_title"), Clips("voc_title", "voc_tutorial", "sfx_click"));
 			GameObject settings = SettingsMenu(null);
 			ToggleSubmenu menu = settings.GetComponent<ToggleSubmenu>();
 			menu.playBtnObj = Button("PlayButton", null, new Vector3(0f, -3f, 0f), settings, "GotoHUB").gameObject;
@@ -166,6 +174,8 @@ namespace Example
 		static GameObject SettingsMenu(GameObject hubMenu)
 		{
 			GameObject settings = Make("Settings", typeof(Animator));
+			Make("SettingsClosedIcon", settings.transform);
+			Make("SettingsOpenIcon", settings.transform).SetActive(false);
 			ToggleSubmenu menu = Add<ToggleSubmenu>(settings, "_Renderer");
 			menu.HUBMenu = hubMenu;
 			menu._Animator = settings.GetComponent<Animator>();
@@ -175,7 +185,7 @@ namespace Example
 			menu.SfxVolume.AddComponent<Slider>();
 			menu.ChallengeNewObj = Make("ChallengeUnlocked", typeof(ChallengeUnlocked));
 			Fill(menu.ChallengeNewObj.GetComponent<ChallengeUnlocked>());
-			Button("SettingsButton", settings.transform, new Vector3(-6f, 4f, 0f), settings, "Toggle");
+			Button("SettingsButton", settings.transform, new Vector3(-6f, 4f, 0f), settings, "Toggle").transform.SetSiblingIndex(0);
 			string[] panels = { "ToggleMusic", "ToggleSfx", "ToggleLocal", "ToggleCredits", "ToggleReset" };
 			for (int i = 0; i < panels.Length; i++)
 				Button(panels[i].Substring(6) + "Button", menu.Submenu.transform, new Vector3(-6f, 2.5f - 1.3f * i, 0f), settings, panels[i]);

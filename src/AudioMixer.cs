@@ -293,7 +293,8 @@ public class AudioMixer : MonoBehaviour
     IEnumerator FadeInMusic(float Speed)
     {
         Fading = true;
-        while (MusicChannel01.volume > 0 || MusicChannel02.volume > 0)
+        // Ends once every playing channel has been raised to 0.5.
+        while ((MusicChannel01.isPlaying && MusicChannel01.volume < 0.5f) || (MusicChannel02.isPlaying && MusicChannel02.volume < 0.5f))
         {
 
             if (MusicChannel01.isPlaying && MusicChannel01.volume < 0.5f)
@@ -301,7 +302,7 @@ public class AudioMixer : MonoBehaviour
                 MusicChannel01.volume += Speed * Time.deltaTime;
             }
 
-            if (MusicChannel02.isPlaying && MusicChannel01.volume < 0.5f)
+            if (MusicChannel02.isPlaying && MusicChannel02.volume < 0.5f)
             {
                 MusicChannel02.volume += Speed * Time.deltaTime;
             }

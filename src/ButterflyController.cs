@@ -30,6 +30,9 @@ public class ButterflyController : MonoBehaviour {
 		
 		transform.position = Vector3.MoveTowards(transform.position,Target.position,Speed*Time.deltaTime);
 		
+		// Arrival is measured on the moved position, before the bob is added.
+		float Distance = Vector3.Distance(transform.position,Target.position);
+		
 		// Hover effect
 		Vector3 Position = transform.position;
 		// Adds a bob of 0 to HoverHeight on top of the moved position, e.g. cos = 1 with height
@@ -37,10 +40,6 @@ public class ButterflyController : MonoBehaviour {
 		Position.y = transform.position.y + (((Mathf.Cos((Time.time + HoverOffset)*HoverSpeed)+1f)/2f)*HoverHeight);
 		transform.position = Position;
 		
-		float Distance = Vector3.Distance(transform.position,Target.position);
-		
-		// Reached only when the bob term is exactly zero at arrival, since the hover offset is
-		// added before measuring.
 		if(Distance <=0) {
 			// Processing stays true until the coroutine ends, so no second NextTarget starts
 			// during the wait.

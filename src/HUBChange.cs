@@ -653,19 +653,17 @@ public class HUBChange : MonoBehaviour
     void ActivateMusicBoxes()
     {
         // Boxes 0..2 are shown only after the good night game has been completed once. Box 3
-        // copies box 2.
+        // copies box 2. Until then the good night voice line plays once.
+        if (!GameManager.Instance.isGoodnightLocked && !GameManager.Instance.GoodNightGameOnceComplete)
+        {
+            audioMixer.PlaySfx2Overlap(11);
+            GameManager.Instance.GoodNightFirstTime = true;
+        }
         for (int i = 0; i < 3; i++)
         {
             MusicBoxes[i].SetActive(false);
             if (!GameManager.Instance.isGoodnightLocked)
             {
-                if (!GameManager.Instance.GoodNightGameOnceComplete)
-                {
-                    // This runs inside the loop, so the voice line is requested three times in one
-                    // call.
-                    audioMixer.PlaySfx2Overlap(11);
-                    GameManager.Instance.GoodNightFirstTime = true;
-                }
                 if (GameManager.Instance.GoodNightGameOnceComplete)
                 {
                     MusicBoxes[i].SetActive(true);
@@ -771,9 +769,8 @@ public class HUBChange : MonoBehaviour
     }
     void RandomFlyingItems()
     {
-        // Random.Range with integers excludes the upper bound, so values are 0..4 and the final
-        // else is never reached.
-        int _Dandeline = Random.Range(0, 5);
+        // Random.Range with integers excludes the upper bound, so 0..5 covers all six triggers.
+        int _Dandeline = Random.Range(0, 6);
         if (_Dandeline == 0)
         {
             _Animator_Dandeline.SetTrigger("DandelineLeft1");

@@ -58,7 +58,8 @@ namespace UnityEngine.UI
 
 		public void SetNativeSize()
 		{
-			if (sprite != null) transform.localScale = new Vector3(sprite.rect.width / 100f, sprite.rect.height / 100f, 1f);
+			RectTransform rect = transform as RectTransform;
+			if (sprite != null && rect != null) rect.sizeDelta = sprite.rect.size;
 		}
 	}
 

@@ -27,6 +27,7 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("LANG", lang);
 			Environment.SetEnvironmentVariable("OBB_PATH", Path.Combine(Folder, "obb"));
 			host = new Host(Lines.Add);
+			Runtime.Reset();
 		}
 
 		public Play Start(string scene)

@@ -61,7 +61,7 @@ namespace Game.Tests
 		{
 			using (Play play = Splash())
 			{
-				play.Do("click Flag3", "wait 0.1");
+				play.Do("tap SettingsButton", "wait 0.6", "tap LocalButton", "wait 0.6", "click Flag3", "wait 0.1");
 				Assert.Equal(3, Play.Game.languageIndex);
 				Assert.Equal("3", SavedFields[9]);
 				Assert.Equal("flag_German", Play.Find<LanguageSelect>("LanguageSelect").ThisFlag.sprite.name);
@@ -92,7 +92,7 @@ namespace Game.Tests
 			using (Play play = Splash())
 			{
 				play.Do("tap SettingsButton", "wait 0.6", "tap MusicButton", "wait 0.6", "call MusicVolume set_value 0.3");
-				play.Do("tap SfxButton", "wait 0.6", "call SfxVolume set_value 0.4", "wait 0.1", "click Flag1", "wait 0.1");
+				play.Do("tap SfxButton", "wait 0.6", "call SfxVolume set_value 0.4", "tap LocalButton", "wait 0.6", "click Flag1", "wait 0.1");
 				Assert.Equal(0.3f, Play.Game.MusicVolume);
 				Assert.Equal(0.4f, Play.Game.SfxVolume);
 				Assert.Equal(0.3f, Play.Find<AudioSource>("AudioMixer").volume, 3);
