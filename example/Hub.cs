@@ -9,7 +9,7 @@ namespace Example
 	{
 		/// <summary>The characters in the order of HUBChange.IntroductionChars, and their game levels per time of day.</summary>
 		public static readonly string[] Characters = { "Heidi", "Grandpa", "Joseph", "Peter", "Goat" };
-		public static readonly int[][] CharacterLevels = { new[] { 2, 7, 12 }, new[] { 5, 10, 12 }, new[] { 4, 9, 12 }, new[] { 6, 8, 19 }, new[] { 3, 18, 12 } };
+		public static readonly int[][] CharacterLevels = { new[] { 2, 7, 12 }, new[] { 5, 10, 12 }, new[] { 4, 9, 12 }, new[] { 6, 8, 19 }, new[] { 3, 18, 2 } };
 
 		/// <summary>The hub's voice lines and effects, by the indices HUBChange and OnMusicBox play.</summary>
 		static readonly string[] HubSounds =

@@ -27,6 +27,9 @@ namespace Example
 			Runtime.AddScene(0, "SceneLoader", SceneLoader);
 			Runtime.AddScene(1, "Splash", Splash);
 			Runtime.AddScene(2, "HUB_Main", Hub);
+			Runtime.AddScene(3, "Morning_Memory", Memory);
+			Runtime.AddScene(4, "Morning_Reaction", Reaction);
+			Runtime.AddScene(5, "Morning_Sound", Sound);
 		}
 
 		static void SceneLoader()

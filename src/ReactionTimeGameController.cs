@@ -191,8 +191,8 @@ public class ReactionTimeGameController : MonoBehaviour
 
         if(isTutorialPlaying) {
             if(circledIcon != -1) {
-                // circledIcon and iconIndices values are 1-based, hence each -1 before indexing.
-                MainCharacterManager mObj = mainObjects[iconIndices[circledIcon - 1] - 1];
+                // circledIcon holds the circled icon's character number, which is 1-based.
+                MainCharacterManager mObj = mainObjects[circledIcon - 1];
                 latestIconInCircle = circledIcon;
                 mObj.SetGlow(true);
                 rtTutScript.ShowTutorialAt(mObj.objectWithRenderer.transform.position);
@@ -200,7 +200,7 @@ public class ReactionTimeGameController : MonoBehaviour
                 rtTutScript.HideTutorial();
                 
                 if(latestIconInCircle != -1) {
-                    MainCharacterManager mO = mainObjects[iconIndices[latestIconInCircle - 1] - 1];
+                    MainCharacterManager mO = mainObjects[latestIconInCircle - 1];
                     mO.SetGlow(false);
                 }                
             }
@@ -233,9 +233,9 @@ public class ReactionTimeGameController : MonoBehaviour
 						objectsScrolling[i].SendMessage("SetSpeed", scrollSpeed, SendMessageOptions.DontRequireReceiver);
 					}
 				}
-			}  else {
-				gameObject.BroadcastMessage("PopGoatIcon", objectTappedIndex, SendMessageOptions.DontRequireReceiver);
 			}
+			// The tapped icon pops, so it cannot be counted twice.
+			gameObject.BroadcastMessage("PopGoatIcon", objectTappedIndex, SendMessageOptions.DontRequireReceiver);
             StartCoroutine(Congratulate(gameOver));
 		}
 
@@ -290,7 +290,7 @@ public class ReactionTimeGameController : MonoBehaviour
             isTutorialPlaying = false;
             rtTutScript.HideTutorial();
             if(latestIconInCircle != -1) {
-                MainCharacterManager mainCharManager = mainObjects[iconIndices[latestIconInCircle - 1] - 1];
+                MainCharacterManager mainCharManager = mainObjects[latestIconInCircle - 1];
                 mainCharManager.SetGlow(false);
             }
             if(!isIconEntering) {

@@ -59,6 +59,47 @@ namespace Game.Tests
 
 		public bool Printed(string line) { return Lines.Contains(line); }
 
+		/// <summary>Runs frames until the condition holds (true) or the game time runs out (false).</summary>
+		public bool Until(Func<bool> condition, float seconds)
+		{
+			for (float t = 0f; t < seconds; t += 0.1f)
+			{
+				if (condition()) return true;
+				Do("wait 0.1");
+			}
+			return condition();
+		}
+
+		/// <summary>A private field of a script, as the host's get command reads it.</summary>
+		public static T Field<T>(object target, string name)
+		{
+			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+		}
+
+		/// <summary>Starts the hub on a save (the intro already heard) and taps a character to enter its game.</summary>
+		public Play Enter(string character, string gameData)
+		{
+			PlayerPrefs.SetString("GameData", gameData);
+			PlayerPrefs.Save();
+			Start("HUB_Main").Do("wait 0.5");
+			Until(() => Find<InputController>("InputController").IsInputAllowed, 10f);
+			Do("tap " + character);
+			Until(() => Application.loadedLevelName != "HUB_Main", 5f);
+			ReactionTimeGameController.circledIcon = -1;
+			return Do("wait 0.1");
+		}
+
+		/// <summary>
+		/// A save at the given time of day where each character (Heidi, Goat, Joseph, Grandpa, Peter)
+		/// has the given stars there, all unlocked and the times of day up to this one open.
+		/// </summary>
+		public static string Save(int state, int heidi, int goat, int joseph, int grandpa, int peter)
+		{
+			System.Func<int, string> stars = n => string.Join(",", new[] { 0, 1, 2 }.Select(s => s < state ? "1" : s == state ? n.ToString() : "0"));
+			return state + "|" + stars(joseph) + ",True|" + stars(heidi) + "|" + stars(peter) + ",True|" + stars(grandpa) + ",True|" + stars(goat) + ",True|"
+				+ (state < 1) + "|" + (state < 2) + "|True|0|1|1|True";
+		}
+
 		public static GameManager Game { get { return GameManager.Instance; } }
 
 		public void Dispose()
