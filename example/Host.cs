@@ -155,7 +155,7 @@ namespace Example
 
 		static void Move(Vector2 from, Vector2 to)
 		{
-			const int steps = 8;
+			int steps = Mathf.Max(8, Mathf.CeilToInt(Vector2.Distance(from, to) / 20f));
 			Touch(TouchPhase.Began, from, Vector2.zero);
 			Vector2 last = from;
 			for (int i = 1; i <= steps; i++)

@@ -30,6 +30,11 @@ namespace Example
 			Runtime.AddScene(3, "Morning_Memory", Memory);
 			Runtime.AddScene(4, "Morning_Reaction", Reaction);
 			Runtime.AddScene(5, "Morning_Sound", Sound);
+			Runtime.AddScene(6, "Morning_HiddenObjects", HiddenObjects);
+			Runtime.AddScene(8, "Afternoon_Jigsaw", Jigsaw);
+			Runtime.AddScene(9, "Afternoon_Birds", Birds);
+			Runtime.AddScene(10, "Afternoon_Actions", Actions);
+			Runtime.AddScene(13, "Evening_Jigsaw", Jigsaw);
 		}
 
 		static void SceneLoader()

@@ -509,6 +509,8 @@ public class DraggableController : MonoBehaviour
 	{
 		// Deactivates this piece; only the scale animation turns it back on when it finishes.
 		Active = false;
+		// The drop ends the drag on every branch, so the next piece can be dragged.
+		DD_ParentController.IsDraggingChild = false;
 		if (RightTriggerObject && RightTriggerEvent.Length != 0)
 		{
 			RightTriggerObject.SendMessage(RightTriggerEvent);
@@ -533,7 +535,7 @@ public class DraggableController : MonoBehaviour
 		}
 		else
 		{
-			DD_ParentController.IsDraggingChild = false;
+			DD_ParentController.UpdatePieces();
 		}
 	}
 

@@ -51,8 +51,7 @@ public class HOTutorials : MonoBehaviour {
     public float PlayTutorialCorrectSfx() {
         StartCoroutine(TutorialCorrectSfx());
         // The returned wait is sized from the longest correct clip (the Max index) plus the
-        // tutorial line plus a second, not from the clip actually picked. The tutorial line itself
-        // is not played here.
+        // tutorial line plus a second, not from the clip actually picked.
         return audioMixer.AudioObjects[correctSfxIndexRangeMax].length + audioMixer.AudioObjects[tutorial3AudioIndex].length + 1f;
     }
 
@@ -61,6 +60,7 @@ public class HOTutorials : MonoBehaviour {
         // eligible. For example, Min 3 and Max 5 picks 3, 4 or 5.
         int correctIndex = random.Next(correctSfxIndexRangeMin, correctSfxIndexRangeMax + 1);
         yield return new WaitForSeconds(audioMixer.PlaySfx2(correctIndex));
+        audioMixer.PlaySfx(tutorial3AudioIndex);
     }
 
     public float PlayTutorialWrongSfx() {

@@ -422,8 +422,8 @@ public class HO_Controller : MonoBehaviour
 			IsHiliting=false;
 			PromptObjects[IndexNow].SetActive(true);
 			ThumbNailObjects[IndexNow].SetActive(true);
+			IsActive=true;
 		}
-		IsActive=true;
 
         TimeSinceLastAction = 0;
 	}

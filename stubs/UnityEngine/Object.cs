@@ -58,6 +58,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfValue = true;
 		internal bool keepOnLoad;
+		internal bool pendingDestroy;
 		string tagValue = "Untagged";
 		public int layer;
 

@@ -309,7 +309,15 @@ namespace UnityEngine
 		internal static void Destroy(Object obj, float delay)
 		{
 			if (obj == null) return;
+			if (delay <= 0f && obj is GameObject) ((GameObject)obj).pendingDestroy = true;
 			pendingDestroys.Add(new KeyValuePair<Object, double>(obj, Time.now + delay));
+		}
+
+		static bool Doomed(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parentTransform)
+				if (t.gameObject.pendingDestroy) return true;
+			return false;
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -556,7 +564,8 @@ namespace UnityEngine
 			Time.deltaTime = FrameTime;
 			Time.now += FrameTime;
 
-			List<MonoBehaviour> behaviours = AllComponents(false).OfType<MonoBehaviour>().ToList();
+			// Objects that Destroy removes at the end of this frame get no more calls.
+			List<MonoBehaviour> behaviours = AllObjects(false).Where(g => !Doomed(g)).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 			foreach (MonoBehaviour mb in behaviours)
 			{
 				if (mb.live && !mb.started && !mb.destroyed)
@@ -604,7 +613,7 @@ namespace UnityEngine
 		/// <summary>Sends OnApplicationQuit to every active script and writes PlayerPrefs, as the player does when it closes.</summary>
 		public static void Quit()
 		{
-			foreach (MonoBehaviour mb in AllComponents(false).OfType<MonoBehaviour>().ToList()) Call(mb, "OnApplicationQuit");
+			foreach (MonoBehaviour mb in AllObjects(false).Where(g => !Doomed(g)).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList()) Call(mb, "OnApplicationQuit");
 			PlayerPrefs.Save();
 		}
 
