@@ -67,7 +67,7 @@ namespace Example
 
 		public static AudioClip[] Clips(params string[] names)
 		{
-			return Array.ConvertAll(names, n => BlankClip(n));
+			return Array.ConvertAll(names, n => BlankClip(n, n.StartsWith("sfx_") ? 0.3f : 1f));
 		}
 
 		/// <summary>Fills each empty serialised reference of an engine type with a blank placeholder named after the field.</summary>

@@ -35,6 +35,12 @@ namespace Example
 			Runtime.AddScene(9, "Afternoon_Birds", Birds);
 			Runtime.AddScene(10, "Afternoon_Actions", Actions);
 			Runtime.AddScene(13, "Evening_Jigsaw", Jigsaw);
+			Runtime.AddScene(7, "Morning_Maze", Maze);
+			Runtime.AddScene(11, "Afternoon_Hub", SwipeHub);
+			Runtime.AddScene(18, "SoundBoard", SoundBoard);
+			Runtime.AddScene(19, "GoatGathering", GoatGathering);
+			Runtime.AddScene(20, "BushSearch", BushSearch);
+			Runtime.AddScene(21, "Goodnight", Goodnight);
 		}
 
 		static void SceneLoader()

@@ -419,10 +419,10 @@ public class MazePath : MonoBehaviour
                         }
                     }
 
-                    // Once every bush is connected, only the gate ends a path. Touching a bush
-                    // still matches the name test while PathStarted is true.
+                    // Once every bush is connected, only the gate ends a path. A bush or the gate
+                    // ends one only while a path is started.
                     if ((hit.collider.gameObject.name.Contains(ElementName) && PathStarted) ||
-                        (MoveToGate && hit.collider.gameObject == GateAnimator.gameObject))
+                        (MoveToGate && hit.collider.gameObject == GateAnimator.gameObject && PathStarted))
                     {
                         startEncouragementCounter = false;
                         HitPoint = hit.collider.transform.position;

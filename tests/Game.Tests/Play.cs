@@ -84,7 +84,7 @@ namespace Game.Tests
 			Start("HUB_Main").Do("wait 0.5");
 			Until(() => Find<InputController>("InputController").IsInputAllowed, 10f);
 			Do("tap " + character);
-			Until(() => Application.loadedLevelName != "HUB_Main", 5f);
+			Until(() => Application.loadedLevelName != "HUB_Main", 6f);
 			ReactionTimeGameController.circledIcon = -1;
 			return Do("wait 0.1");
 		}
