@@ -82,6 +82,9 @@ namespace Example
 			}
 			parts.Win.SetActive(false);
 
+			GameObject home = Sprite("HomeIcon", null, new Vector3(-6f, 4.3f, 0f));
+			home.AddComponent<OnClickHome>().HomeIndex = 1;
+
 			parts.Hand = Make("TutorialHand");
 			parts.Hand.SetActive(false);
 			return parts;

@@ -70,6 +70,9 @@ namespace Example
 			return Array.ConvertAll(names, n => BlankClip(n, n.StartsWith("sfx_") ? 0.3f : 1f));
 		}
 
+		/// <summary>The game parts that the builders hand to the scripts themselves, so they get no placeholder.</summary>
+		static readonly string[] Handed = { "ProgressBar", "ProgressBarObject", "WinAnimationGameObject" };
+
 		/// <summary>Fills each empty serialised reference of an engine type with a blank placeholder named after the field.</summary>
 		public static void Fill(Component c, params string[] leaveEmpty)
 		{
@@ -79,7 +82,7 @@ namespace Example
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || f.IsNotSerialized) continue;
-					if (Array.IndexOf(leaveEmpty, f.Name) >= 0) continue;
+					if (Array.IndexOf(leaveEmpty, f.Name) >= 0 || Array.IndexOf(Handed, f.Name) >= 0) continue;
 					UnityEngine.Object current = f.GetValue(c) as UnityEngine.Object;
 					if (current != null) continue;
 					object value = Placeholder(f.FieldType, f.Name);

@@ -41,6 +41,7 @@ namespace Example
 			Runtime.AddScene(19, "GoatGathering", GoatGathering);
 			Runtime.AddScene(20, "BushSearch", BushSearch);
 			Runtime.AddScene(21, "Goodnight", Goodnight);
+			Runtime.AddScene(22, "Buy", Buy);
 		}
 
 		static void SceneLoader()

@@ -1,8 +1,9 @@
 // Stand-in for the Prime31 Google Play billing plug-in (GoogleIAB, GoogleIABManager, GooglePurchase,
-// GoogleSkuInfo, Utils). A billing service is not rebuilt: this one answers unpaid. init makes billing
-// supported, raised on the next frame as the store would; queryInventory answers with no purchases and
-// one GoogleSkuInfo per sku, priced from the IAB_PRICE setting ("amount currency"); purchaseProduct and
-// consumeProduct are refused; unbindService ends the session.
+// GoogleSkuInfo, Utils). A billing service is not rebuilt: this one answers unpaid. Each answer is
+// raised on the next frame, as the store answers after the call returns: init makes billing supported;
+// queryInventory answers with no purchases and one GoogleSkuInfo per sku, priced from the IAB_PRICE
+// setting ("amount currency"); purchaseProduct and consumeProduct are refused; unbindService ends the
+// session (logged); answers already under way still arrive.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -74,23 +75,21 @@ namespace Prime31
 	public static class GoogleIAB
 	{
 		const int ItemNotOwned = 8;
-		static bool bound;
 
 		static void Answer(Action answer)
 		{
-			if (!bound) return;
 			if (GameObject.Find("GoogleIABManager") == null)
 			{
+				GoogleIABManager.answers.Clear();
 				GameObject manager = new GameObject("GoogleIABManager");
 				manager.AddComponent<GoogleIABManager>();
 				UnityEngine.Object.DontDestroyOnLoad(manager);
 			}
-			GoogleIABManager.answers.Enqueue(() => { if (bound) answer(); });
+			GoogleIABManager.answers.Enqueue(answer);
 		}
 
 		public static void init(string publicKey)
 		{
-			bound = true;
 			Answer(GoogleIABManager.BillingSupported);
 		}
 
@@ -116,8 +115,7 @@ namespace Prime31
 
 		public static void unbindService()
 		{
-			bound = false;
-			GoogleIABManager.answers.Clear();
+			Debug.Log("billing service unbound");
 		}
 	}
 }

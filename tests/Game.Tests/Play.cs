@@ -26,6 +26,8 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Folder, "playerprefs.txt"));
 			Environment.SetEnvironmentVariable("LANG", lang);
 			Environment.SetEnvironmentVariable("OBB_PATH", Path.Combine(Folder, "obb"));
+			// The buy screen's internet check goes to a closed loopback port and never leaves this machine.
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
 			host = new Host(Lines.Add);
 			Runtime.Reset();
 		}
