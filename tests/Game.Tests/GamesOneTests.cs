@@ -8,20 +8,14 @@ namespace Game.Tests
 	/// <summary>The morning games entered from the hub: memory (3), reaction (4), listen and find (5).</summary>
 	public class GamesOneTests
 	{
-		static bool InputAllowed { get { return Play.Find<InputController>("InputController").IsInputAllowed; } }
-
 		/// <summary>Taps the memory sequence back, as a player who remembers it, until the game returns to the hub.</summary>
 		static void PlayMemory(Play play, MemoryGameController game)
 		{
-			play.Until(() =>
+			play.TapUntilLeaving("Morning_Memory", () =>
 			{
-				if (Application.loadedLevelName != "Morning_Memory") return true;
-				if (Play.Field<bool>(game, "Active") && !game.sequencePlaying && InputAllowed)
-				{
-					int next = Play.Field<bool>(game, "isTutorialPlaying") ? Play.Field<int>(game, "tutorialIndex") : Play.Field<int>(game, "tapIndex");
-					play.Do("tap " + game.inSequenceCharacters[next].name, "wait 0.2");
-				}
-				return false;
+				if (!Play.Field<bool>(game, "Active") || game.sequencePlaying || !Play.InputAllowed) return null;
+				int next = Play.Field<bool>(game, "isTutorialPlaying") ? Play.Field<int>(game, "tutorialIndex") : Play.Field<int>(game, "tapIndex");
+				return game.inSequenceCharacters[next].name;
 			}, 200f);
 		}
 
@@ -71,7 +65,7 @@ namespace Game.Tests
 			{
 				play.Enter("Heidi", Play.Save(0, 1, 1, 0, 0, 0));
 				MemoryGameController game = Play.Find<MemoryGameController>("MemoryGame");
-				Assert.True(play.Until(() => Play.Field<bool>(game, "Active") && !game.sequencePlaying && InputAllowed, 20f));
+				Assert.True(play.Until(() => Play.Field<bool>(game, "Active") && !game.sequencePlaying && Play.InputAllowed, 20f));
 				GameObject wrong = game.characterObjects.First(p => p != game.inSequenceCharacters[0]);
 				int played = play.Lines.Count(l => l.StartsWith("clip played: sfx_1"));
 				play.Do("tap " + wrong.name, "wait 0.1");
@@ -90,13 +84,8 @@ namespace Game.Tests
 		/// <summary>Taps the character whose icon is in the circle, as a quick player does.</summary>
 		static void PlayReaction(Play play)
 		{
-			play.Until(() =>
-			{
-				if (Application.loadedLevelName != "Morning_Reaction") return true;
-				if (ReactionTimeGameController.Active && ReactionTimeGameController.circledIcon != -1 && InputAllowed)
-					play.Do("tap Character" + ReactionTimeGameController.circledIcon, "wait 0.1");
-				return false;
-			}, 300f);
+			play.TapUntilLeaving("Morning_Reaction", () => ReactionTimeGameController.Active && ReactionTimeGameController.circledIcon != -1 && Play.InputAllowed
+				? "Character" + ReactionTimeGameController.circledIcon : null, 300f);
 		}
 
 		[Fact]
@@ -159,12 +148,10 @@ namespace Game.Tests
 		/// <summary>Taps the animal whose sound the round plays.</summary>
 		static void PlaySound(Play play)
 		{
-			play.Until(() =>
+			play.TapUntilLeaving("Morning_Sound", () =>
 			{
-				if (Application.loadedLevelName != "Morning_Sound") return true;
 				Sound_Player asked = Object.FindObjectsOfType<Sound_Player>().FirstOrDefault(p => Play.Field<bool>(p, "IsActive"));
-				if (SoundGameController.Active && asked != null && InputAllowed) play.Do("tap " + asked.name, "wait 0.1");
-				return false;
+				return SoundGameController.Active && asked != null && Play.InputAllowed ? asked.name : null;
 			}, 300f);
 		}
 

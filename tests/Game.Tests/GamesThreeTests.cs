@@ -7,13 +7,11 @@ namespace Game.Tests
 	/// <summary>Maze (7), good night (21), sound board (18), goat gathering (19), bush search (20) and the swipe hub (11).</summary>
 	public class GamesThreeTests
 	{
-		static bool InputAllowed { get { return Play.Find<InputController>("InputController").IsInputAllowed; } }
-
 		/// <summary>Waits until the character has walked the path, sniffed the bush and the next path can start.</summary>
 		static bool AtNextPath(Play play, MazePath maze, int connected)
 		{
 			return play.Until(() => Play.Field<int>(maze, "ConnectedPath") == connected && !Play.Field<bool>(maze, "isAtCheckpoint")
-				&& !Play.Field<bool>(maze, "donotTakeInput") && !Play.Field<bool>(maze, "Moving") && InputAllowed, 20f);
+				&& !Play.Field<bool>(maze, "donotTakeInput") && !Play.Field<bool>(maze, "Moving") && Play.InputAllowed, 20f);
 		}
 
 		static Play Maze(int stars)
@@ -107,7 +105,7 @@ namespace Game.Tests
 			{
 				play.Enter("GoodNightDoor", "2|1,1,1,True|1,1,1|1,1,1,True|1,1,1,True|1,1,1,True|False|False|False|0|1|1|True");
 				Assert.Equal("Goodnight", Application.loadedLevelName);
-				Assert.True(play.Until(() => GoodnightGamecontroller.startGame && InputAllowed, 15f));
+				Assert.True(play.Until(() => GoodnightGamecontroller.startGame && Play.InputAllowed, 15f));
 				Assert.True(Play.Object("TutorialHand").activeSelf);
 
 				Vector3 home = Play.Object("SleepyHeidi").transform.position;
@@ -140,7 +138,7 @@ namespace Game.Tests
 				Assert.Equal("SoundBoard", Application.loadedLevelName);
 				Assert.False(Play.Object("BoardHeidi").activeSelf);
 				Assert.True(Play.Object("BoardPeter").activeSelf);
-				Assert.True(play.Until(() => SoundBoardController.Active && InputAllowed, 10f));
+				Assert.True(play.Until(() => SoundBoardController.Active && Play.InputAllowed, 10f));
 				play.Do("tap BoardPeter/Renderer", "wait 0.1");
 				Assert.Equal("Touch", Play.Find<Animator>("BoardPeter").lastTrigger);
 				play.Do("wait 0.3");

@@ -7,17 +7,12 @@ namespace Game.Tests
 	/// <summary>Hidden objects (6), hidden objects in order (10), jigsaw (8, 13) and birds (9), entered from the hub.</summary>
 	public class GamesTwoTests
 	{
-		static bool InputAllowed { get { return Play.Find<InputController>("InputController").IsInputAllowed; } }
-
 		static void FindAll(Play play, HO_Controller game)
 		{
-			play.Until(() =>
+			play.TapUntilLeaving("Morning_HiddenObjects", () =>
 			{
-				if (Application.loadedLevelName != "Morning_HiddenObjects") return true;
 				int next = Play.Field<int>(game, "IndexNow");
-				if (Play.Field<bool>(game, "IsActive") && InputAllowed && next < game.HiddenObjects.Length)
-					play.Do("tap " + game.HiddenObjects[next].name, "wait 0.1");
-				return false;
+				return Play.Field<bool>(game, "IsActive") && Play.InputAllowed && next < game.HiddenObjects.Length ? game.HiddenObjects[next].name : null;
 			}, 120f);
 		}
 
@@ -47,7 +42,7 @@ namespace Game.Tests
 			{
 				play.Enter("Grandpa", Play.Save(0, 1, 1, 1, 0, 0));
 				HO_Controller game = Play.Find<HO_Controller>("HOGame");
-				Assert.True(play.Until(() => Play.Field<bool>(game, "IsActive") && InputAllowed, 15f));
+				Assert.True(play.Until(() => Play.Field<bool>(game, "IsActive") && Play.InputAllowed, 15f));
 				Assert.Equal(game.HiddenObjects[0].transform.position, Play.Object("TutorialHand").transform.position);
 				play.Do("tap " + game.HiddenObjects[1].name, "wait 0.1");
 				Assert.Contains(play.Lines, l => l.StartsWith("clip played: voc_encourage3"));
@@ -58,10 +53,10 @@ namespace Game.Tests
 				Assert.True(play.Until(() => play.Lines.Any(l => l.StartsWith("clip played: voc_tutorial3")), 5f));
 				Assert.True(play.Until(() => Play.Object("Prompt1").activeSelf, 6f));
 
-				play.Until(() => Play.Field<int>(game, "IndexNow") >= 5 || (Play.Field<bool>(game, "IsActive") && InputAllowed && TapNext(play, game)), 60f);
+				play.Until(() => Play.Field<int>(game, "IndexNow") >= 5 || (Play.Field<bool>(game, "IsActive") && Play.InputAllowed && TapNext(play, game)), 60f);
 				play.Do("wait 0.5");
 				Assert.False(Play.Field<bool>(game, "IsActive"));
-				Assert.False(InputAllowed);
+				Assert.False(Play.InputAllowed);
 			}
 		}
 
@@ -150,15 +145,14 @@ namespace Game.Tests
 			}
 		}
 
+		public static bool Approaching(BirdController game)
+		{
+			return Play.Field<bool>(game, "Flying") && Play.Field<int>(game, "State") == 0 && Play.InputAllowed && !Play.Field<bool>(game, "Touched");
+		}
+
 		static void TapBirds(Play play, BirdController game)
 		{
-			play.Until(() =>
-			{
-				if (Application.loadedLevelName != "Afternoon_Birds") return true;
-				if (Play.Field<bool>(game, "Flying") && Play.Field<int>(game, "State") == 0 && InputAllowed && !Play.Field<bool>(game, "Touched"))
-					play.Do("tap BirdBody", "wait 0.1");
-				return false;
-			}, 120f);
+			play.TapUntilLeaving("Afternoon_Birds", () => Approaching(game) ? "BirdBody" : null, 120f);
 		}
 
 		[Theory]

@@ -10,13 +10,11 @@ namespace Game.Tests
 	/// <summary>The pause menu, win animation and HUD flowers of the games, and the buy screen (22).</summary>
 	public class PauseAndBuyTests
 	{
-		static bool InputAllowed { get { return Play.Find<InputController>("InputController").IsInputAllowed; } }
-
 		static Play Reaction()
 		{
 			Play play = new Play();
 			play.Enter("Goat", Play.Save(0, 1, 1, 0, 0, 0));
-			Assert.True(play.Until(() => ReactionTimeGameController.Active && InputAllowed, 15f));
+			Assert.True(play.Until(() => ReactionTimeGameController.Active && Play.InputAllowed, 15f));
 			return play;
 		}
 
@@ -73,7 +71,7 @@ namespace Game.Tests
 				play.Do("call PauseMenu LoadIntro", "wait 0.1");
 				Assert.Equal("Splash", Application.loadedLevelName);
 				play.Do("call GameManager CharacterSelected Goat", "scene Morning_Reaction", "wait 0.1");
-				Assert.True(play.Until(() => ReactionTimeGameController.Active && InputAllowed, 15f));
+				Assert.True(play.Until(() => ReactionTimeGameController.Active && Play.InputAllowed, 15f));
 				play.Do("tap HomeIcon", "wait 0.1");
 				Assert.Equal("HUB_Main", Application.loadedLevelName);
 			}
@@ -87,7 +85,7 @@ namespace Game.Tests
 				play.Enter("Peter", Play.Save(1, 1, 1, 1, 1, 0));
 				BirdController birds = Play.Find<BirdController>("BirdGame");
 				GameObject win = Play.Object("WinAnimationGameObject");
-				play.Until(() => win.activeSelf || (Play.Field<bool>(birds, "Flying") && Play.Field<int>(birds, "State") == 0 && InputAllowed && Tap(play)), 60f);
+				play.Until(() => win.activeSelf || (GamesTwoTests.Approaching(birds) && Tap(play)), 60f);
 				play.Do("wait 0.1");
 				Assert.True(win.activeSelf);
 				Assert.Equal(new Vector3(6f, 1f, -10f), Play.Object("CharacterCamera").transform.localPosition);

@@ -72,6 +72,20 @@ namespace Game.Tests
 			return condition();
 		}
 
+		public static bool InputAllowed { get { return Find<InputController>("InputController").IsInputAllowed; } }
+
+		/// <summary>Taps what a player would tap next (null: nothing now) until the game leaves its scene.</summary>
+		public void TapUntilLeaving(string scene, Func<string> next, float seconds)
+		{
+			Until(() =>
+			{
+				if (Application.loadedLevelName != scene) return true;
+				string target = next();
+				if (target != null) Do("tap " + target, "wait 0.1");
+				return false;
+			}, seconds);
+		}
+
 		/// <summary>A private field of a script, as the host's get command reads it.</summary>
 		public static T Field<T>(object target, string name)
 		{
