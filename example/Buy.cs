@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using static Example.SceneKit;
 
@@ -7,14 +6,6 @@ namespace Example
 {
 	public static partial class Scenes
 	{
-		static GameObject UIButton(string name, Transform parent, UnityAction onClick)
-		{
-			GameObject go = new GameObject(name, typeof(RectTransform), typeof(Image), typeof(Button));
-			if (parent != null) go.transform.SetParent(parent, false);
-			go.GetComponent<Button>().onClick.AddListener(onClick);
-			return go;
-		}
-
 		/// <summary>Scene 22: the buy screen, its parental quiz with a keypad, and the failure popup.</summary>
 		static void Buy()
 		{

@@ -94,7 +94,7 @@ namespace Example
 		{
 			T tutorial = game.AddComponent<T>();
 			Type type = typeof(T);
-			if (hand != null) type.GetField(type == typeof(MatchingGametutScript) ? "tutGO" : "tutorialGO").SetValue(tutorial, hand);
+			if (hand != null) type.GetField("tutorialGO").SetValue(tutorial, hand);
 			type.GetField("correctSfxIndexRangeMin").SetValue(tutorial, 4);
 			type.GetField("correctSfxIndexRangeMax").SetValue(tutorial, 6);
 			type.GetField("encourage1AudioIndex").SetValue(tutorial, 22);

@@ -53,6 +53,15 @@ namespace Example
 			return button;
 		}
 
+		/// <summary>A UI button (RectTransform, Image, Button) whose onClick runs the given call, as the scene wires it.</summary>
+		public static GameObject UIButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
+		{
+			GameObject go = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button));
+			if (parent != null) go.transform.SetParent(parent, false);
+			go.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(onClick);
+			return go;
+		}
+
 		public static Sprite BlankSprite(string name, float width = 100f, float height = 100f)
 		{
 			Sprite s = Sprite.Create(new Texture2D((int)width, (int)height), new Rect(0f, 0f, width, height), new Vector2(0.5f, 0.5f));

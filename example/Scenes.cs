@@ -123,9 +123,7 @@ namespace Example
 				int index = i;
 				selector._FlagPosition[i] = Make("FlagSlot" + i, dialog.transform).transform;
 				selector._FlagPosition[i].position = new Vector3(-3f + i, 2f, 0f);
-				GameObject flag = new GameObject("Flag" + i, typeof(RectTransform), typeof(Image), typeof(Button));
-				flag.transform.SetParent(dialog.transform, false);
-				flag.GetComponent<Button>().onClick.AddListener(() => language.UpdateFlag(index));
+				GameObject flag = UIButton("Flag" + i, dialog.transform, () => language.UpdateFlag(index));
 				flag.AddComponent<ButtonSounds>().OnTouchClip = 2;
 				selector._LanguageFlag[i] = flag;
 			}

@@ -313,6 +313,12 @@ namespace UnityEngine
 			pendingDestroys.Add(new KeyValuePair<Object, double>(obj, Time.now + delay));
 		}
 
+		// The active scripts, less those on objects that Destroy removes at the end of this frame.
+		static List<MonoBehaviour> LiveBehaviours()
+		{
+			return AllObjects(false).Where(g => !Doomed(g)).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+		}
+
 		static bool Doomed(GameObject go)
 		{
 			for (Transform t = go.transform; t != null; t = t.parentTransform)
@@ -565,7 +571,7 @@ namespace UnityEngine
 			Time.now += FrameTime;
 
 			// Objects that Destroy removes at the end of this frame get no more calls.
-			List<MonoBehaviour> behaviours = AllObjects(false).Where(g => !Doomed(g)).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+			List<MonoBehaviour> behaviours = LiveBehaviours();
 			foreach (MonoBehaviour mb in behaviours)
 			{
 				if (mb.live && !mb.started && !mb.destroyed)
@@ -613,7 +619,7 @@ namespace UnityEngine
 		/// <summary>Sends OnApplicationQuit to every active script and writes PlayerPrefs, as the player does when it closes.</summary>
 		public static void Quit()
 		{
-			foreach (MonoBehaviour mb in AllObjects(false).Where(g => !Doomed(g)).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList()) Call(mb, "OnApplicationQuit");
+			foreach (MonoBehaviour mb in LiveBehaviours()) Call(mb, "OnApplicationQuit");
 			PlayerPrefs.Save();
 		}
 
