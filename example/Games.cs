@@ -80,6 +80,10 @@ namespace Example
 				};
 				holder.SetActive(false);
 			}
+			// The win animation's clip shows the won character half a second in.
+			ClipEvent show = parts.Win.AddComponent<ClipEvent>();
+			show.Event = "ShowCharacter";
+			show.Seconds = 0.5f;
 			parts.Win.SetActive(false);
 
 			GameObject home = Sprite("HomeIcon", null, new Vector3(-6f, 4.3f, 0f));

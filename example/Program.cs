@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Example
@@ -11,6 +12,9 @@ namespace Example
 	{
 		public static void Main(string[] args)
 		{
+			// .NET reads its culture from LANG, which the host keeps for the device's language alone.
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			// Without a setting, the expansion file is the placeholder shipped beside the host.
 			if (Environment.GetEnvironmentVariable("OBB_PATH") == null)
 				Environment.SetEnvironmentVariable("OBB_PATH", System.IO.Path.Combine(AppContext.BaseDirectory, "obb"));

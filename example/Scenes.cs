@@ -141,17 +141,22 @@ namespace Example
 			scroll.Settings = settings;
 
 			// The parental gate in front of the links, and the publisher's logo.
-			GameObject gate = Make("ParentalGate", typeof(Animator));
+			GameObject gate = Make("ParentalGate", typeof(Animator), typeof(SpriteRenderer));
+			gate.GetComponent<SpriteRenderer>().sprite = BlankSprite("ParentalGate");
 			gate.transform.position = new Vector3(6f, -4f, 0f);
 			Add<ParentalGate>(gate).SettingParent = settings;
+			PointerEvents press = gate.AddComponent<PointerEvents>();
+			press.Down = "pressed";
+			press.Up = "notpressed";
 			GameObject logo = Make("PublisherLogo", typeof(Button));
 			logo.GetComponent<Button>().onClick.AddListener(Add<VeldemexLogo>(logo).OpenVeldemex);
 
-			// The time-trial board, with its start button, and what shows the full version.
+			// The time-trial board, hidden until TimeTrial.Activate shows it, with its start button, and what shows the full version.
 			GameObject trial = Make("TimeTrialTimer");
 			TimeTrial timeTrial = Add<TimeTrial>(trial);
 			timeTrial.LanguageText = new[] { "Time left: HERE", "Resterende tijd: HERE", "Temps restant : HERE", "Verbleibende Zeit: HERE", "Tiempo restante: HERE", "Tempo restante: HERE", "Осталось: HERE" };
 			Button("StartTrial", timeTrial._TimeTrialBoard.transform, new Vector3(4f, 3f, 0f), trial, "TimeTrialStart");
+			timeTrial._TimeTrialBoard.SetActive(false);
 			HideTimeTrialButton hide = Add<HideTimeTrialButton>(Make("TrialButtonHider"));
 			hide._TimeTrialGO = trial;
 			hide._InstanceOfGameManager = gm;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Input, Touch, KeyCode, Event and the immediate-mode GUI: the host fills the input
-// state before each frame; the GUI calls draw nothing.
+// state before each frame; the GUI calls draw nothing, and a GUI button answers the touch that ends on it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -110,7 +110,16 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static void Box(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
+		/// <summary>True in the frame a touch ends inside the rectangle (GUI y runs down from the top of the screen).</summary>
+		public static bool Button(Rect position, string text)
+		{
+			for (int i = 0; i < Input.touchCount; i++)
+			{
+				Touch t = Input.GetTouch(i);
+				if (t.phase == TouchPhase.Ended && position.Contains(new Vector2(t.position.x, Screen.height - t.position.y))) return true;
+			}
+			return false;
+		}
 	}
 
 	public static class Gizmos

@@ -90,7 +90,7 @@ namespace Game.Tests
 				Assert.True(win.activeSelf);
 				Assert.Equal(new Vector3(6f, 1f, -10f), Play.Object("CharacterCamera").transform.localPosition);
 				Assert.False(Play.Object("WinPeter").activeSelf);
-				play.Do("call WinAnimationGameObject ShowCharacter");
+				play.Do("wait 0.5");
 				Assert.True(Play.Object("WinPeter").activeSelf);
 				Assert.Equal(new[] { "Appear", "Cheer" }, Play.Find<Animator>("WinPeter/Animator").triggers);
 			}

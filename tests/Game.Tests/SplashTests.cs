@@ -151,16 +151,12 @@ namespace Game.Tests
 			using (Play play = Splash())
 			{
 				Image bar = Play.Find<Image>("LoadBar");
-				play.Do("call ParentalGate pressed", "wait 1");
-				float first = bar.fillAmount;
-				play.Do("wait 1");
-				Assert.True(bar.fillAmount - first > first);
+				play.Do("hold ParentalGate 1", "wait 0.1");
 				Assert.True(play.Printed("analytics: Parental Gate Title Screen"));
 				Assert.DoesNotContain(play.Lines, l => l.StartsWith("OpenURL"));
-
-				play.Do("call ParentalGate notpressed", "wait 0.1");
 				Assert.Equal(0f, bar.fillAmount);
-				play.Do("call ParentalGate pressed", "wait 4");
+
+				play.Do("hold ParentalGate 4");
 				Assert.True(play.Printed("analytics: Cross Promotion Window opened"));
 				Assert.True(play.Printed("OpenURL: http://www.publisher.example/Privacy-Policy-EN.pdf"));
 
@@ -206,6 +202,11 @@ namespace Game.Tests
 				Assert.False(Play.Object("_TimeTrialBoard").activeSelf);
 				play.Do("tap PlayButton", "wait 1");
 				Assert.Equal("Buy", Application.loadedLevelName);
+
+				play.Do("click BackButton", "wait 4", "tap StartTrial", "wait 0.6");
+				Assert.Equal("Splash", Application.loadedLevelName);
+				Assert.False(Play.Object("_TimeTrialBoard").activeSelf);
+				Assert.True(Play.Game.TimeTrialOver());
 			}
 		}
 

@@ -26,12 +26,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WithoutExpansionFileTheLoaderStays()
+		public void WithoutExpansionFileTheLoaderWaitsForItsDownload()
 		{
 			using (Play play = new Play())
 			{
+				Directory.CreateDirectory(Path.Combine(play.Folder, "obb"));
 				play.Start("0").Do("wait 2");
 				Assert.Equal("SceneLoader", Application.loadedLevelName);
+
+				play.Do("tap 650 140", "wait 1");
+				Assert.True(play.Printed("Log: FetchOBB: no store can be reached"));
+				Assert.Equal("SceneLoader", Application.loadedLevelName);
+				File.WriteAllText(Path.Combine(play.Folder, "obb", "main.1.game.obb"), "data");
+				play.Do("wait 1");
+				Assert.Equal("Splash", Application.loadedLevelName);
 			}
 		}
 
