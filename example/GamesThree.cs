@@ -184,7 +184,10 @@ namespace Example
 			Make("Follower", typeof(NavMeshAgent), typeof(DragTouch)).GetComponent<NavMeshAgent>().speed = 20f;
 		}
 
-		/// <summary>Scene 11: swipes cross-fade three backgrounds, each with its own action.</summary>
+		/// <summary>
+		/// Scene 11: swipes cross-fade three backgrounds, each with its page of characters that open that
+		/// time of day's games: memory and reaction, the afternoon jigsaw and hidden objects in order, the evening jigsaw.
+		/// </summary>
 		static void SwipeHub()
 		{
 			Game();
@@ -192,6 +195,24 @@ namespace Example
 			hub.BgSprites = new[] { BlankSprite("bg_morning"), BlankSprite("bg_afternoon"), BlankSprite("bg_evening") };
 			hub.Actions = new[] { Make("ActionMorning"), Make("ActionAfternoon"), Make("ActionEvening") };
 			hub.FadeSpeed = 2f;
+			string[][] characters = { new[] { "MorningHeidi", "MorningGoat" }, new[] { "AfternoonHeidi", "AfternoonJoseph" }, new[] { "EveningHeidi" } };
+			int[][] levels = { new[] { 2, 3 }, new[] { 7, 9 }, new[] { 12 } };
+			for (int page = 0; page < 3; page++)
+			{
+				for (int i = 0; i < levels[page].Length; i++)
+				{
+					GameObject character = Make(characters[page][i], hub.Actions[page].transform);
+					character.transform.position = new Vector3(-2f + 4f * i, -1f, 0f);
+					Make("Body", character.transform, typeof(Animator), typeof(SkinnedMeshRenderer));
+					LoadLevelOnClick load = character.AddComponent<LoadLevelOnClick>();
+					load.LevelNo = levels[page][i];
+					load.AppearIndex = 0.5f;
+					load.StartState = "Start";
+					load.StartStateField = "StartIndex";
+					load.OnTouchState = "Touch";
+					load.OnTouchStateField = "TouchIndex";
+				}
+			}
 		}
 	}
 }

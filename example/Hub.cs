@@ -9,7 +9,7 @@ namespace Example
 	{
 		/// <summary>The characters in the order of HUBChange.IntroductionChars, and their game levels per time of day.</summary>
 		public static readonly string[] Characters = { "Heidi", "Grandpa", "Joseph", "Peter", "Goat" };
-		public static readonly int[][] CharacterLevels = { new[] { 2, 7, 12 }, new[] { 5, 10, 12 }, new[] { 4, 9, 12 }, new[] { 6, 8, 19 }, new[] { 3, 18, 2 } };
+		public static readonly int[][] CharacterLevels = { new[] { 2, 7, 12 }, new[] { 5, 10, 12 }, new[] { 4, 7, 12 }, new[] { 6, 8, 12 }, new[] { 3, 7, 2 } };
 
 		/// <summary>The hub's voice lines and effects, by the indices HUBChange and OnMusicBox play.</summary>
 		static readonly string[] HubSounds =
@@ -83,7 +83,7 @@ namespace Example
 				trigger.OnTapSound = new[] { voice, voice, voice };
 			}
 
-			// The music boxes follow the time of day under "MusicBox"; box 3 stands for the good-night box.
+			// The music boxes follow the time of day under "MusicBox" and open that time's music-box game; box 3 stands for the good-night box.
 			GameObject boxes = Make("MusicBox", hub.Characters.transform);
 			for (int i = 0; i < 4; i++)
 			{
@@ -97,7 +97,7 @@ namespace Example
 			{
 				OnMusicBox music = Add<OnMusicBox>(hub.MusicBoxes[i], "WinAnimationGameObject");
 				music._HUB = hubObject;
-				music.Levels = new[] { 17, 17, 17 };
+				music.Levels = new[] { 17, 18, 19 };
 				music.LevelObj = new[] { hub.MusicBoxes[0], hub.MusicBoxes[1], hub.MusicBoxes[2] };
 			}
 

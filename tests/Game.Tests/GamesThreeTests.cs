@@ -153,7 +153,8 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				play.Enter("Goat", Play.Save(1, 1, 0, 0, 0, 0));
+				PlayerPrefs.SetInt("GameNewChallenge", 1);
+				play.Enter("MusicBox1", "1|1,1,1,True|1,1,1|1,1,1,True|1,1,1,True|1,1,1,True|False|False|False|0|1|1|True");
 				Assert.Equal("GoatGathering", Application.loadedLevelName);
 				Transform player = Play.Object("Player").transform;
 				foreach (string target in new[] { "StrayGoat0", "StrayGoat1", "StrayGoat2", "Home" })
@@ -177,7 +178,8 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				play.Enter("Goat", Play.Save(1, 1, 0, 0, 0, 0));
+				PlayerPrefs.SetInt("GameNewChallenge", 1);
+				play.Enter("MusicBox1", "1|1,1,1,True|1,1,1|1,1,1,True|1,1,1,True|1,1,1,True|False|False|False|0|1|1|True");
 				Transform player = Play.Object("Player").transform;
 				Transform first = Play.Object("StrayGoat0").transform;
 				play.Until(() => Vector3.Distance(player.position, first.position) < 1.2f || Walk(play, "StrayGoat0"), 20f);
@@ -196,7 +198,8 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				play.Enter("Peter", Play.Save(2, 1, 1, 1, 1, 0));
+				PlayerPrefs.SetInt("GameNewChallenge", 1);
+				play.Enter("MusicBox2", "2|1,1,1,True|1,1,1|1,1,1,True|1,1,1,True|1,1,1,True|False|False|False|0|1|1|True");
 				Assert.Equal("BushSearch", Application.loadedLevelName);
 				SphereLineRenderer search = Play.Find<SphereLineRenderer>("Sphere");
 				Assert.Equal(4, search.bushes.Count(b => b.activeSelf));

@@ -71,8 +71,9 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				play.Enter("Joseph", Play.Save(1, 1, 1, 0, 0, 0));
-				Assert.Equal("Afternoon_Actions", Application.loadedLevelName);
+				play.Enter("Grandpa", Play.Save(1, 1, 1, 1, 0, 0));
+				play.Do("swipe left", "wait 1.5", "tap AfternoonJoseph");
+				Assert.True(play.Until(() => Application.loadedLevelName == "Afternoon_Actions", 5f));
 				play.Do("tap Hidden1", "wait 0.2");
 				Assert.True(Play.Object("Hidden1").activeSelf);
 				play.Do("tap Hidden0", "wait 0.2");
@@ -87,6 +88,15 @@ namespace Game.Tests
 				play.Do("wait 2.5");
 				Assert.Equal("Splash", Application.loadedLevelName);
 			}
+		}
+
+		/// <summary>Waits for the picture's pieces, then drags each onto its target.</summary>
+		public static void PlaceEveryPiece(Play play, string picture)
+		{
+			GameObject pieces = Play.Object(picture);
+			Assert.True(play.Until(() => pieces.GetComponentsInChildren<DraggableController>().All(p => p.Active), 20f));
+			foreach (DraggableController piece in pieces.GetComponentsInChildren<DraggableController>())
+				play.Do("drag " + picture + "/" + piece.name + "/Thumb " + picture + "/" + piece.name + "/Target", "wait 1");
 		}
 
 		[Theory]

@@ -164,7 +164,7 @@ namespace Game.Tests
 
 		[Theory]
 		[InlineData(0, "Heidi", "Morning_Memory", 2)]
-		[InlineData(1, "Goat", "GoatGathering", 1)]
+		[InlineData(1, "Goat", "Afternoon_Jigsaw", 1)]
 		public void TappingACharacterOpensItsGameForTheTimeOfDay(int state, string character, string scene, int level)
 		{
 			using (Play play = Hub(state + AfternoonOpen.Substring(1)))
@@ -178,6 +178,27 @@ namespace Game.Tests
 				Assert.Same(Play.Game.currentCharacterPlaying, character == "Heidi" ? Play.Game.Heidi : Play.Game.Goat);
 				play.Do("wait 2.5");
 				Assert.Equal(scene, Application.loadedLevelName);
+			}
+		}
+
+		[Theory]
+		[InlineData(1, "Goat")]
+		[InlineData(1, "Joseph")]
+		[InlineData(1, "Grandpa")]
+		[InlineData(2, "Peter")]
+		public void AfternoonAndEveningSlotsGiveTheirCharacterTheStar(int state, string character)
+		{
+			using (Play play = new Play())
+			{
+				play.Enter(character, Play.Save(state, 0, 0, 0, 0, 0));
+				if (character == "Grandpa") play.Do("swipe left", "wait 1.5", "tap AfternoonHeidi");
+				Assert.True(play.Until(() => Application.loadedLevelName.EndsWith("_Jigsaw"), 5f));
+				GamesTwoTests.PlaceEveryPiece(play, "Picture0");
+				Assert.True(play.Until(() => Application.loadedLevelName == "HUB_Main", 30f));
+				string[] fields = PlayerPrefs.GetString("GameData").Split('|');
+				string[] order = { "Joseph", "Heidi", "Peter", "Grandpa", "Goat" };
+				for (int i = 0; i < order.Length; i++)
+					Assert.Equal(order[i] == character ? "1" : "0", fields[i + 1].Split(',')[state]);
 			}
 		}
 
@@ -208,15 +229,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MusicBoxesAppearAfterTheGoodNightGameAndOpenTheSoundBoard()
+		public void MusicBoxesAppearAfterTheGoodNightGameAndOpenTheTimeOfDaysGame()
 		{
-			using (Play play = Hub(GoodNightOpen, "GameNewChallenge", "1"))
+			using (Play play = Hub("1" + GoodNightOpen.Substring(1), "GameNewChallenge", "1"))
 			{
 				Assert.True(Active("MusicBox2"));
-				play.Do("tap MusicBox2");
+				play.Do("tap MusicBox1");
 				Assert.True(play.Printed("clip played: voc_hub_musicbox on SfxObject01"));
 				play.Do("wait 1.5");
-				Assert.Equal("SoundBoard", Application.loadedLevelName);
+				Assert.Equal("GoatGathering", Application.loadedLevelName);
 			}
 		}
 
