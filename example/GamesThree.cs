@@ -172,6 +172,7 @@ namespace Example
 			search.chippy.SetActive(false);
 			search.ExitGateAnimator = Make("ExitGate", typeof(Animator)).GetComponent<Animator>();
 			GameObject character = Make("Dog", typeof(Animator), typeof(NavMeshAgent), typeof(AudioSource), typeof(MoveCharacter));
+			character.GetComponent<AudioSource>().clip = BlankClip("sfx_dog");
 			character.transform.position = new Vector3(-45f, 0f, 0f);
 			character.GetComponent<NavMeshAgent>().speed = 30f;
 			search.character = character.GetComponent<MoveCharacter>();

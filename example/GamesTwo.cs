@@ -81,8 +81,6 @@ namespace Example
 			GameParts parts = Game();
 			JigsawLevels levels = Make("Jigsaw", typeof(JigsawLevels)).GetComponent<JigsawLevels>();
 			levels.Jigsaw_Levels = new GameObject[5];
-			GameObject tutorialPrefab = Make("TutorialAnimation", typeof(Animator));
-			tutorialPrefab.SetActive(false);
 			for (int p = 0; p < 5; p++)
 			{
 				GameObject picture = Make("Picture" + p, levels.transform);
@@ -109,10 +107,7 @@ namespace Example
 				RandomMatch match = picture.AddComponent<RandomMatch>();
 				match.RandomLevels = new[] { 4, 6, 8 };
 				match.Characters = characters;
-				picture.AddComponent<MatchingGametutScript>().tutGO = parts.Hand;
-				TutorialManager tutorial = Tutorial<TutorialManager>(picture, null);
-				tutorial.tutorialAnimators = new[] { tutorialPrefab };
-				tutorial.refTransform = picture.transform.parent;
+				Tutorial<MatchingGametutScript>(picture, null).tutGO = parts.Hand;
 				levels.Jigsaw_Levels[p] = picture;
 			}
 		}

@@ -58,10 +58,7 @@ public class ParentalGateQuiz : MonoBehaviour {
 
         Debug.Log("Answer is correct: " + isAnswerCorrect + " Expected: " + _createdAnswer + " got: " + answer);
         MarkAsWrong(isAnswerCorrect);
-        if (isAnswerCorrect)
-        {
-            UnityEngine.Analytics.Analytics.CustomEvent(isAnswerCorrect ? "ParentalGateSolved" : "Parental Gate before buy screen wrong answer");
-        }
+        UnityEngine.Analytics.Analytics.CustomEvent(isAnswerCorrect ? "ParentalGateSolved" : "Parental Gate before buy screen wrong answer");
 
         BillingControllerGO.ParentalGateSuccess(isAnswerCorrect);
     }

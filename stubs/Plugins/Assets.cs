@@ -11,7 +11,8 @@ namespace PoInterpreter
 	}
 }
 
-// Walks straight toward its destination at maxSpeed, frame by frame, and sends OnDestinationReached on arrival.
+// Walks straight toward its destination at maxSpeed, frame by frame, and sends OnDestinationReached on arrival;
+// a goal already within stoppingDistance is reached where the agent stands.
 public class PolyNavAgent : MonoBehaviour
 {
 	public float maxSpeed = 3.5f;
@@ -25,6 +26,11 @@ public class PolyNavAgent : MonoBehaviour
 	public bool SetDestination(Vector2 goal)
 	{
 		destination = goal;
+		if (Vector2.Distance(transform.position, goal) <= stoppingDistance)
+		{
+			Stop();
+			return true;
+		}
 		moving = true;
 		return true;
 	}

@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics and navigation: colliders as boxes, Physics.Raycast to the nearest one,
 // trigger entry between a rigidbody's collider and the others, and a NavMeshAgent that walks straight to
-// its destination at its speed, frame by frame.
+// its destination at its speed and its own height, frame by frame.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -166,9 +166,10 @@ namespace UnityEngine
 		public Vector3 velocity { get { return hasTarget && !isStopped ? (target - transform.position).normalized * speed : Vector3.zero; } set { } }
 		public NavMeshPath path { get { NavMeshPath p = new NavMeshPath(); p.corners = hasTarget ? new[] { transform.position, target } : new Vector3[0]; return p; } }
 
+		/// <summary>The agent walks on its navmesh: it keeps its own height and moves in x and z.</summary>
 		public bool SetDestination(Vector3 position)
 		{
-			target = position;
+			target = new Vector3(position.x, transform.position.y, position.z);
 			hasTarget = true;
 			isStopped = false;
 			return true;

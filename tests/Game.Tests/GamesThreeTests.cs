@@ -161,8 +161,11 @@ namespace Game.Tests
 				{
 					Transform goal = Play.Object(target).transform;
 					play.Until(() => Application.loadedLevelName != "GoatGathering" || Vector3.Distance(player.position, goal.position) < 1.2f || Walk(play, target), 30f);
+					if (target != "StrayGoat2") continue;
+					play.Do("drag Player 800 384", "wait 2");
+					foreach (FollowTarget goat in Object.FindObjectsOfType<FollowTarget>())
+						Assert.InRange(Vector3.Distance(goat.transform.position, goat.Target.position), 0.8f, 1.05f);
 				}
-				FollowTarget[] goats = Object.FindObjectsOfType<FollowTarget>();
 				Assert.True(play.Until(() => Application.loadedLevelName == "Splash", 5f));
 			}
 		}
@@ -204,11 +207,14 @@ namespace Game.Tests
 				SphereLineRenderer search = Play.Find<SphereLineRenderer>("Sphere");
 				Assert.Equal(4, search.bushes.Count(b => b.activeSelf));
 				Assert.True(play.Until(() => Play.Field<bool>(search, "Active"), 10f));
+				play.Do("hold Sphere 1", "wait 0.5");
+				Assert.Equal(0f, search.transform.position.y);
 				foreach (GameObject bush in search.bushes.Where(b => b.activeSelf).ToList())
 				{
 					play.Do("drag Sphere " + bush.name);
 					Assert.True(play.Until(() => !bush.GetComponent<MeshCollider>().enabled, 5f));
 					Assert.True(play.Until(() => !Play.Field<bool>(search, "stopSphere"), 20f));
+					Assert.Equal(0f, Play.Object("Dog").transform.position.y);
 				}
 				Assert.Equal(1f, search.ProgressBar.fillAmount);
 				Assert.Equal("OpenDoor", search.ExitGateAnimator.lastTrigger);

@@ -135,6 +135,7 @@ namespace Game.Tests
 				}
 				Assert.True(play.Until(() => Application.loadedLevelName == "HUB_Main", 30f));
 				Assert.True(play.Printed("analytics: Game Won mini_game=" + scene));
+				Assert.Single(play.Lines, l => l.StartsWith("clip played: voc_intro "));
 				play.Quit();
 				Assert.Equal(1, PlayerPrefs.GetInt(state == 1 ? "AfterNoonImgIndex" : "NightImgIndex"));
 				Assert.Equal(1, Play.Game.Heidi[state]);

@@ -161,6 +161,7 @@ namespace Game.Tests
 				Assert.Equal(Color.red, Play.Find<InputField>("QuizAnswer").colors.normalColor);
 				Assert.True(Play.Object("ParentalGateQuiz").activeSelf);
 				Assert.DoesNotContain("analytics: ParentalGateSolved", play.Lines);
+				Assert.Contains("analytics: Parental Gate before buy screen wrong answer", play.Lines);
 
 				play.Do("click KeyClear", "click Key7", "click Key8", "click Key9");
 				Assert.Equal("9", Play.Find<Text>("TypedAnswer").text);
