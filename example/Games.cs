@@ -54,6 +54,8 @@ namespace Example
 			Button("HomeButton", pause.Submenu.transform, new Vector3(4.5f, 4.3f, 0f), pauseObject, "GotoHUB");
 			Button("MusicButton", pause.Submenu.transform, new Vector3(3f, 4.3f, 0f), pauseObject, "ToggleMusic");
 			Button("SfxButton", pause.Submenu.transform, new Vector3(1.5f, 4.3f, 0f), pauseObject, "ToggleSfx");
+			pause.Submenu.SetActive(false);
+			pauseObject.AddComponent<SubmenuClips>().Submenu = pause.Submenu;
 
 			// The HUD: three level flowers and HUD/ProgressBar.
 			GameObject hudObject = Make("HUDManager");

@@ -1,5 +1,5 @@
-// Host-side stand-ins for what Unity sends by itself: the pointer events a scene wires to an object,
-// and the event an animation clip sends while it plays.
+// Host-side stand-ins for what Unity does by itself: the pointer events a scene wires to an object, the
+// event an animation clip sends while it plays, and the clips that fold a submenu in and out of view.
 using UnityEngine;
 
 namespace Example
@@ -38,5 +38,23 @@ namespace Example
 		void OnEnable() { Invoke("Send", Seconds); }
 
 		void Send() { SendMessage(Event); }
+	}
+
+	/// <summary>A submenu's fold clips, played by its Animator's triggers: On brings the submenu into view, Off and FoldUp take it out.</summary>
+	public class SubmenuClips : MonoBehaviour
+	{
+		public GameObject Submenu;
+		int played;
+
+		void LateUpdate()
+		{
+			Animator animator = GetComponent<Animator>();
+			for (; played < animator.triggers.Count; played++)
+			{
+				string clip = animator.triggers[played];
+				if (clip == "On") Submenu.SetActive(true);
+				else if (clip == "Off" || clip == "FoldUp") Submenu.SetActive(false);
+			}
+		}
 	}
 }

@@ -211,6 +211,9 @@ namespace Example
 			Button("ResetNo", menu.ResetDialoge.transform, new Vector3(-1.5f, 0f, 0f), settings, "ToggleReset");
 			Button("ExitYes", menu.backButtonExitPopUpObj.transform, new Vector3(1.5f, 0f, 0f), settings, "ExitGame");
 			Button("ExitNo", menu.backButtonExitPopUpObj.transform, new Vector3(3f, 0f, 0f), settings, "RemoveExitPopup");
+			// Folded out of view until its On clip plays.
+			menu.Submenu.SetActive(false);
+			settings.AddComponent<SubmenuClips>().Submenu = menu.Submenu;
 			return settings;
 		}
 	}

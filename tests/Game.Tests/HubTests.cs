@@ -289,6 +289,10 @@ namespace Game.Tests
 				play.Do("key escape", "wait 0.1");
 				Assert.False(Play.Game.GameIsPaused);
 				Assert.True(Active("SettingsClosedIcon"));
+
+				play.Do("tap ResetButton", "wait 0.6");
+				Assert.False(play.Printed("clip played: button_release on ResetButton"));
+				Assert.False(Active("ResetDialoge"));
 			}
 		}
 

@@ -51,6 +51,8 @@ namespace Game.Tests
 		{
 			using (Play play = Reaction())
 			{
+				play.Do("tap HomeButton", "wait 0.6");
+				Assert.Equal("Morning_Reaction", Application.loadedLevelName);
 				play.Do("key escape");
 				Assert.True(Play.Game.GameIsPaused);
 				play.Do("key escape");
