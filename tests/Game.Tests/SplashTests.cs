@@ -172,7 +172,10 @@ namespace Game.Tests
 		{
 			using (Play play = Splash())
 			{
-				play.Do("call ParentalGate pressed", "wait 1", "key escape", "wait 0.1");
+				Input.SetTouch(TouchPhase.Began, Example.Host.ScreenPoint(Play.Object("ParentalGate")), Vector2.zero, 1);
+				play.Do("wait 1");
+				Assert.True(Play.Object("ParentalMsgBox").activeSelf);
+				play.Do("key escape", "wait 0.1");
 				Assert.False(Play.Object("ParentalMsgBox").activeSelf);
 				Assert.Equal(0f, Play.Find<Image>("LoadBar").fillAmount);
 			}
