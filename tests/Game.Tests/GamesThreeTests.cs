@@ -153,8 +153,7 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				PlayerPrefs.SetInt("GameNewChallenge", 1);
-				play.Enter("MusicBox1", "1|1,1,1,True|1,1,1|1,1,1,True|1,1,1,True|1,1,1,True|False|False|False|0|1|1|True");
+				play.EnterMusicBox(1);
 				Assert.Equal("GoatGathering", Application.loadedLevelName);
 				Transform player = Play.Object("Player").transform;
 				foreach (string target in new[] { "StrayGoat0", "StrayGoat1", "StrayGoat2", "Home" })
@@ -181,8 +180,7 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				PlayerPrefs.SetInt("GameNewChallenge", 1);
-				play.Enter("MusicBox1", "1|1,1,1,True|1,1,1|1,1,1,True|1,1,1,True|1,1,1,True|False|False|False|0|1|1|True");
+				play.EnterMusicBox(1);
 				Transform player = Play.Object("Player").transform;
 				Transform first = Play.Object("StrayGoat0").transform;
 				play.Until(() => Vector3.Distance(player.position, first.position) < 1.2f || Walk(play, "StrayGoat0"), 20f);
@@ -201,8 +199,7 @@ namespace Game.Tests
 		{
 			using (Play play = new Play())
 			{
-				PlayerPrefs.SetInt("GameNewChallenge", 1);
-				play.Enter("MusicBox2", "2|1,1,1,True|1,1,1|1,1,1,True|1,1,1,True|1,1,1,True|False|False|False|0|1|1|True");
+				play.EnterMusicBox(2);
 				Assert.Equal("BushSearch", Application.loadedLevelName);
 				SphereLineRenderer search = Play.Find<SphereLineRenderer>("Sphere");
 				Assert.Equal(4, search.bushes.Count(b => b.activeSelf));

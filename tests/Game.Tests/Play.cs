@@ -105,6 +105,13 @@ namespace Game.Tests
 			return Do("wait 0.1");
 		}
 
+		/// <summary>Starts the hub with every star earned and good night won, and taps the music box of the given time of day.</summary>
+		public Play EnterMusicBox(int state)
+		{
+			PlayerPrefs.SetInt("GameNewChallenge", 1);
+			return Enter("MusicBox" + state, state + "|1,1,1,True|1,1,1|1,1,1,True|1,1,1,True|1,1,1,True|False|False|False|0|1|1|True");
+		}
+
 		/// <summary>
 		/// A save at the given time of day where each character (Heidi, Goat, Joseph, Grandpa, Peter)
 		/// has the given stars there, all unlocked and the times of day up to this one open.
