@@ -29,12 +29,14 @@ public class AudioController : MonoBehaviour {
 	private int			followUpClipsIndexStart;
 	private int			levelWinClipsIndexStart;
 	public GameObject	Loader;
+	private Coroutine	congratsFollowup;
 
 
 	void Awake()
 	{
 		introClipIndex = 0;
 		tutorialClipIndex = 1;
+		audioMixer		= GameObject.FindGameObjectWithTag("AudioMixer").GetComponent<AudioMixer>();
 
 		if (MusicOnStart)
 		{
@@ -53,7 +55,6 @@ public class AudioController : MonoBehaviour {
 		followUpClipsIndexStart	= rightClipsIndexStart + RightClipsCount;
 		levelWinClipsIndexStart	= followUpClipsIndexStart + FollowupClipsCount;
 		
-		audioMixer		= GameObject.FindGameObjectWithTag("AudioMixer").GetComponent<AudioMixer>();
 		RandomSeed		= new System.Random();                         // initalize random number generator
 
 		Loader.SetActive (false);
@@ -82,7 +83,8 @@ public class AudioController : MonoBehaviour {
 
 	public float PlayWin (int levelNumber)
 	{
-		// The music is lowered to 0.2 here. WinLevel restores it to full after the win clip.
+		// The music fades out at 0.2 a second and stops here. WinLevel sets MusicVolume back to full
+		// after the win clip.
 		audioMixer.FadeMusic (0.2f);
 
 		float length = 0.0f;
@@ -170,8 +172,9 @@ public class AudioController : MonoBehaviour {
 			Length				+= audioMixer.AudioObjects[followUpClipsIndexStart + FollowupClipNo].length;
 		}
 
-		StopCoroutine ("CongratsFollowup");
-		StartCoroutine (CongratsFollowup (RightClipNo, FollowupClipNo));
+		if (congratsFollowup != null)
+			StopCoroutine (congratsFollowup);
+		congratsFollowup = StartCoroutine (CongratsFollowup (RightClipNo, FollowupClipNo));
 
 		return Length;
 	}

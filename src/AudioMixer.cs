@@ -225,8 +225,7 @@ public class AudioMixer : MonoBehaviour
     }
 
     /// <summary>
-    /// Lowers whichever channels are playing over Duration seconds; neither channel is stopped
-    /// afterwards.
+    /// Lowers whichever channels are playing over Duration seconds, then stops both.
     /// </summary>
     IEnumerator FadeOutMe(float Duration)
     {
@@ -251,6 +250,8 @@ public class AudioMixer : MonoBehaviour
             yield return 0;
         }
 
+        MusicChannel01.Stop();
+        MusicChannel02.Stop();
         StopCoroutine("FadeOutMe");
         Fading = false;
     }
@@ -261,13 +262,13 @@ public class AudioMixer : MonoBehaviour
     }
 
     /// <summary>
-    /// Loops until both channel volumes reach zero, lowering only the playing channels by Speed per
-    /// second; for example, Speed 0.5 takes 0.4 to zero in 0.8 seconds.
+    /// Loops until the playing channels reach zero, lowering them by Speed per second, then stops
+    /// both; for example, Speed 0.5 takes 0.4 to zero in 0.8 seconds.
     /// </summary>
     IEnumerator FadeOutMusic(float Speed)
     {
         Fading = true;
-        while (MusicChannel01.volume > 0 || MusicChannel02.volume > 0)
+        while ((MusicChannel01.isPlaying && MusicChannel01.volume > 0) || (MusicChannel02.isPlaying && MusicChannel02.volume > 0))
         {
 
             if (MusicChannel01.isPlaying)
@@ -282,6 +283,8 @@ public class AudioMixer : MonoBehaviour
             yield return 0;
         }
 
+        MusicChannel01.Stop();
+        MusicChannel02.Stop();
         Fading = false;
     }
 

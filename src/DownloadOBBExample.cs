@@ -22,12 +22,12 @@ public class DownloadObbExample : MonoBehaviour
 
     void OnGUI ()
     {
-        if ((Application.isEditor && Application.isPlaying && !isNextSceneLoadStarted) || _UseLocalData)
+        if (((Application.isEditor && Application.isPlaying) || _UseLocalData) && !isNextSceneLoadStarted)
         {
             Application.LoadLevel(nextScene);
             isNextSceneLoadStarted = true;
         }
-        else if (!Application.isEditor)
+        else if (!Application.isEditor && !_UseLocalData)
         {
             GUI.skin = mySkin;
             if (!GooglePlayDownloader.RunningOnAndroid())
@@ -76,13 +76,13 @@ public class DownloadObbExample : MonoBehaviour
         // Loop in here until download is done
         do
         {
-            GUI.Label(new Rect(0, 0, 200, 200), "Dowloading Loop", guiStyle);
+            log("Dowloading Loop");
 
             yield return new WaitForSeconds(0.5f);
             mainPath = GooglePlayDownloader.GetMainOBBPath(expPath);
         } while (mainPath == null);
 
-        GUI.Label(new Rect(0, 0, 200, 200), "Dowloading Loop ocmplete", guiStyle);
+        log("Dowloading Loop ocmplete");
 
         if (downloadStarted == false)
         {
@@ -91,21 +91,22 @@ public class DownloadObbExample : MonoBehaviour
             string uri = "file://" + mainPath;
             WWW www = WWW.LoadFromCacheOrDownload(uri, 0);
 
-            GUI.Label(new Rect(Screen.width - 100, Screen.height - 230, 430, 60), "Downloading from store");
+            log("Downloading from store");
 
             yield return www;
 
-            GUI.Label(new Rect(Screen.width - 100, Screen.height - 630, 430, 60), "completed dowoad");
+            log("completed dowoad");
 
             if (www.error != null)
             {
-                GUI.Label(new Rect(Screen.width - 600, Screen.height - 230, 430, 60), "error");
+                log("error");
             }
             else
             {
-                GUI.Label(new Rect(Screen.width - 600, Screen.height - 230, 430, 60), "loading scnene");
+                log("loading scnene");
                 Application.LoadLevel(nextScene);
             }
+            www.Dispose();
         }
     }
 }

@@ -337,8 +337,8 @@ public class GameManager : MonoBehaviour
             isGoodnightLocked = bool.Parse(data[8]);
             languageIndex = int.Parse(data[9]);
 
-            SfxVolume = float.Parse(data[10]);
-            MusicVolume = float.Parse(data[11]);
+            SfxVolume = float.Parse(data[10], System.Globalization.CultureInfo.InvariantCulture);
+            MusicVolume = float.Parse(data[11], System.Globalization.CultureInfo.InvariantCulture);
 
             // A string with only 12 fields has no intro flag, so it is treated as not played.
             if (data.Length < 13)
@@ -378,8 +378,8 @@ public class GameManager : MonoBehaviour
             + isEveningLocked.ToString() + "|"
             + isGoodnightLocked.ToString() + "|"
             + languageIndex.ToString() + "|"
-            + SfxVolume.ToString() + "|"
-            + MusicVolume.ToString() + "|"
+            + SfxVolume.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|"
+            + MusicVolume.ToString(System.Globalization.CultureInfo.InvariantCulture) + "|"
             + isHeidiIntroPlayed.ToString();
 
         PlayerPrefs.SetString("GameData", data);

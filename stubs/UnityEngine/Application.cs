@@ -204,6 +204,7 @@ namespace UnityEngine
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+		public void Dispose() { bytes = null; }
 	}
 
 	public struct LayerMask

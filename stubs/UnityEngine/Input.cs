@@ -1,5 +1,7 @@
 // Stand-in for Unity's Input, Touch, KeyCode, Event and the immediate-mode GUI: the host fills the input
-// state before each frame; the GUI calls draw nothing, and a GUI button answers the touch that ends on it.
+// state before each frame; the GUI calls draw nothing (and throw outside OnGUI), and a GUI button answers
+// the touch that ends on it.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -107,12 +109,16 @@ namespace UnityEngine
 	{
 		public static GUISkin skin;
 		public static Color color = Color.white;
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, string text) { }
+		/// <summary>Set by the frame loop while it calls OnGUI: GUI calls anywhere else throw, as in Unity.</summary>
+		internal static bool inOnGUI;
+		static void CheckOnGUI() { if (!inOnGUI) throw new ArgumentException("You can only call GUI functions from inside OnGUI."); }
+		public static void Label(Rect position, string text) { CheckOnGUI(); }
+		public static void Label(Rect position, string text, GUIStyle style) { CheckOnGUI(); }
+		public static void Box(Rect position, string text) { CheckOnGUI(); }
 		/// <summary>True in the frame a touch ends inside the rectangle (GUI y runs down from the top of the screen).</summary>
 		public static bool Button(Rect position, string text)
 		{
+			CheckOnGUI();
 			for (int i = 0; i < Input.touchCount; i++)
 			{
 				Touch t = Input.GetTouch(i);

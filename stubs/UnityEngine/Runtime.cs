@@ -587,7 +587,9 @@ namespace UnityEngine
 			RunCoroutines(false);
 			RunInvokes();
 			foreach (MonoBehaviour mb in behaviours) if (mb.live && mb.started && !mb.destroyed) Call(mb, "LateUpdate");
+			GUI.inOnGUI = true;
 			foreach (MonoBehaviour mb in behaviours) if (mb.live && mb.started && !mb.destroyed) Call(mb, "OnGUI");
+			GUI.inOnGUI = false;
 			RunCoroutines(true);
 
 			foreach (KeyValuePair<Object, double> entry in pendingDestroys.ToArray())

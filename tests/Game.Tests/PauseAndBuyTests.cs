@@ -95,6 +95,12 @@ namespace Game.Tests
 				play.Do("wait 0.5");
 				Assert.True(Play.Object("WinPeter").activeSelf);
 				Assert.Equal(new[] { "Appear", "Cheer" }, Play.Find<Animator>("WinPeter/Animator").triggers);
+				// Four seconds in, the music fades out at 0.2 a second and stays out.
+				AudioSource music = Play.Object("AudioMixer").GetComponents<AudioSource>()[0];
+				Assert.True(play.Until(() => !music.isPlaying, 10f));
+				play.Do("wait 0.2");
+				Assert.Equal("Afternoon_Birds", Application.loadedLevelName);
+				Assert.False(music.isPlaying);
 			}
 		}
 
