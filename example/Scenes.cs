@@ -180,7 +180,6 @@ namespace Example
 			Make("Clouds", typeof(MeshRenderer), typeof(ScrollBehaviour));
 			SetAmbientLight ambient = Add<SetAmbientLight>(Make("Ambient"));
 			ambient.AmbientColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-			ambient.ActiveInEditor = true;
 			Make("VersionText", typeof(GUIText), typeof(AutoScaleGUIText));
 			Add<PreLoaderEffect>(Make("PreLoader")).Loader.SetActive(false);
 		}

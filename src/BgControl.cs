@@ -86,8 +86,8 @@ public class BgControl : MonoBehaviour
         // Scrolling needs the flag, play mode and a non-zero speed on at least one axis.
         if (ParralaxActiveAtStart && Application.isPlaying && ParallaxSpeed != EmptyV2)
         {
-            float actX = 0.0f;
-            float actY = 0.0f;
+            float actX = 1.0f;
+            float actY = 1.0f;
             if (ParallaxSpeed.x == 0) ParralaxOffset.x = ParralaxAct.x;
             else
             {

@@ -440,9 +440,9 @@ public class HUBChange : MonoBehaviour
             TapLeftArrow.SetActive(false);
         }
 
-        if (GameManager.Instance.isEveningLocked)
+        if (GameManager.Instance.isEveningLocked && StateNow == 1)
         {
-            TapRightArrow.SetActive(false);
+            TapLeftArrow.SetActive(false);
         }
     }
     #endregion
@@ -1039,6 +1039,7 @@ public class HUBChange : MonoBehaviour
 
 
 
+        StopCoroutine("FallingStars");
         if (iCurrentLamp == 0 || iCurrentLamp == 1)
         {
             lampParticleEffect.SetActive(false);
@@ -1062,8 +1063,8 @@ public class HUBChange : MonoBehaviour
             Effects[0].SetActive(false);
             Effects[1].SetActive(true);
             _Animator_Stars.GetComponent<Animator>().enabled = true;
-            // Each time night's lamp runs, another FallingStars loop is started. None is stopped,
-            // so revisiting night adds more loops.
+            // Night's lamp starts one FallingStars loop; the one before was stopped above, so the
+            // stars fall only at night.
             StartCoroutine("FallingStars");
         }
         isJustSceneLoaded = false;
@@ -1161,6 +1162,7 @@ public class HUBChange : MonoBehaviour
         // The instant variants snap characters and sky to StateNow on load without playing the
         // crossfade animations.
         Characters.BroadcastMessage("UpdateInstantState", StateNow, SendMessageOptions.DontRequireReceiver);
+        StopCoroutine("FlyingItems");
         if (StateNow == 0)
         {
             _Animator_Clouds.SetTrigger("2A");
@@ -1172,8 +1174,8 @@ public class HUBChange : MonoBehaviour
             _Animator_Night.SetTrigger("Out");
 
             _Animator_Dandeline.enabled = true;
-            // FlyingItems is started by name so it could be stopped by name. It is not stopped
-            // when night is entered through ChangeState.
+            // FlyingItems is started by name so it can be stopped by name: ChangeState stops it
+            // first, so night has none and each visit runs one.
             StartCoroutine("FlyingItems");
         }
         if (StateNow == 1)

@@ -52,9 +52,8 @@ public class HUBTransition : MonoBehaviour
 			// blocked at either end.
 			if (CurrentIndex>0 || CurrentIndex<Skys.Length-1)
 			{
-				// A drag to the right raises Alpha toward the next sky and a drag to the left
-				// lowers it; the value is clamped to 0..1.
-				Alpha+= Time.deltaTime*TransitionSpeed*LastDelta;
+				// A drag either way raises Alpha toward the next sky; the value is clamped to 0..1.
+				Alpha+= Time.deltaTime*TransitionSpeed*Mathf.Abs(LastDelta);
 				
 				if (Alpha < 0)
 					Alpha = 0;

@@ -16,7 +16,8 @@ public class OnMusicBox : MonoBehaviour
 	public GameObject[] LevelObj;
 	
 	/// <summary>
-	/// _IsTapped is static, so one transition in progress blocks taps on every music box.
+	/// _IsTapped is static, so one transition in progress blocks taps on every music box; a loaded
+	/// hub clears it.
 	/// </summary>
 	public static bool _IsTapped = false;
 	
@@ -45,6 +46,7 @@ public class OnMusicBox : MonoBehaviour
 		audioMixer = GameObject.FindGameObjectWithTag("AudioMixer").GetComponent<AudioMixer>();
 
 		isTapAlreadyPressed=false;
+		_IsTapped = false;
 	}
 	
 	void Update()

@@ -13,9 +13,9 @@ public class SetAmbientLight : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Applies the colour every frame and, because of ExecuteInEditMode, in the editor as well,
-		// but only while ActiveInEditor is set.
-		if(ActiveInEditor) 
+		// Applies the colour every frame in play mode and, because of ExecuteInEditMode, in the
+		// editor as well while ActiveInEditor is set.
+		if(Application.isPlaying || ActiveInEditor) 
 		{	
 			RenderSettings.ambientLight = AmbientColor;
 		}

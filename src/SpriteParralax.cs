@@ -73,7 +73,7 @@ public class SpriteParralax : MonoBehaviour
                         int maxIndex = i - 1;
                         Bounds bounds = childRenderers[maxIndex].bounds;
                         float rightSize = bounds.center.x + bounds.size.x;
-                        newPosition.x = rightSize;
+                        newPosition.x = rightSize - transform.position.x;
                     }
 
                 }

@@ -23,7 +23,6 @@ namespace UnityEngine
 				return go != null ? go.GetComponent<Camera>() : null;
 			}
 		}
-		public static Camera current { get { return main; } }
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		float TanHalf { get { return Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad); } }

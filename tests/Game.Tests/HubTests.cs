@@ -314,6 +314,8 @@ namespace Game.Tests
 				Assert.Contains(Play.Find<Animator>("StarsFall").lastTrigger, new[] { "FallStar1", "FallStar2" });
 				play.Do("swipe right");
 				Assert.True(Play.Find<SpriteRenderer>("SkySprite02").color.a > 0f);
+				play.Do("swipe left");
+				Assert.True(Play.Find<SpriteRenderer>("SkySprite02").color.a > 0f);
 			}
 		}
 
