@@ -97,7 +97,6 @@ namespace Example
 					drag.ErrorMargin = 0.5f;
 					drag.TargetDeActiveAtStart = true;
 					drag.RightScale = 1.5f;
-					drag.FadeOutSpeed = 30f;
 				}
 				DragDropController game = Add<DragDropController>(picture, "tutManager", "ThisAudio", "DragParticle", "ParticleObject", "FinishParticle", "TriggerObject");
 				game.ProgressBarObject = parts.ProgressBar.gameObject;

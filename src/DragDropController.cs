@@ -420,23 +420,26 @@ public class DragDropController : MonoBehaviour {
 		}
 		Randomizing = true;
 		
-		// Step I: Get all Position from Thumbs
+		// Step I: Get all Position from active Thumbs
 		Vector3[] ThumbPos = new Vector3[transform.childCount];
+		int count = 0;
 		for(int i=0; i< transform.childCount;i++) {
 			if(transform.GetChild(i).gameObject.activeSelf) {
 				Transform g = transform.GetChild(i).transform.FindChild("Thumb");
-				ThumbPos[i] = g.localPosition;
+				ThumbPos[count++] = g.localPosition;
 			}
 		}
 		
 		// Step II: Shuffle them
+		System.Array.Resize(ref ThumbPos, count);
 		Shuffle(ThumbPos);
 		
 		// Step III: Reassign Positions
+		count = 0;
 		for(int i=0; i< transform.childCount;i++) {
 			if(transform.GetChild(i).gameObject.activeSelf) {
 				Transform g = transform.GetChild(i).transform.FindChild("Thumb");
-				g.localPosition = ThumbPos[i];
+				g.localPosition = ThumbPos[count++];
 				// Update the Position for Drag and Drop
 				g.SetSiblingIndex(i);
 			}

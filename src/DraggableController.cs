@@ -219,9 +219,7 @@ public class DraggableController : MonoBehaviour
 						{
 							TargetRenderer.enabled = true;
 							TargetRenderer.color = OnDropTargetColor;
-							// The placed target takes the thumb's drop sort order, not
-							// OnDropTargetSortOrder.
-							TargetRenderer.sortingOrder = OnDropThumbSortOrder;
+							TargetRenderer.sortingOrder = OnDropTargetSortOrder;
 						}
 						TargetObject.transform.localScale = new Vector3(OnDropTargetScale, OnDropTargetScale, 1);
 					}
@@ -277,7 +275,7 @@ public class DraggableController : MonoBehaviour
 								{
 									TargetRenderer.enabled = true;
 									TargetRenderer.color = OnDropTargetColor;
-									TargetRenderer.sortingOrder = OnDropThumbSortOrder;
+									TargetRenderer.sortingOrder = OnDropTargetSortOrder;
 								}
 								TargetObject.transform.localScale = new Vector3(OnDropTargetScale, OnDropTargetScale, 1);
 							}
@@ -551,9 +549,8 @@ public class DraggableController : MonoBehaviour
 		IsFadingOut = true;
 		while (t < 1)
 		{
-			// Fade time divides by RightScaleSpeed too, so with the defaults (2/30) the fade lasts
-			// about 15 seconds.
-			t += Time.deltaTime * (FadeOutSpeed/RightScaleSpeed);
+			// With the default speed of 2 the fade lasts half a second.
+			t += Time.deltaTime * FadeOutSpeed;
 			tObjectColor.a = Mathf.Lerp(1, 0, t);
 			ThumbObject.GetComponent<SpriteRenderer>().color = tObjectColor;
 			yield return 0;

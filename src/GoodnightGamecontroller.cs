@@ -67,6 +67,7 @@ public class GoodnightGamecontroller : MonoBehaviour
         audioController = GameObject.Find("AudioController").GetComponent<AudioController>();
         audioMixer = GameObject.FindGameObjectWithTag("AudioMixer").GetComponent<AudioMixer>();
         audioSource = gameObject.GetComponent<AudioSource>();
+        gameManager = GameManager.Instance;
         gameOver = false;
         tutScript = gameObject.GetComponent<GoodnightGameTutorial>();
     }
@@ -81,8 +82,7 @@ public class GoodnightGamecontroller : MonoBehaviour
         audioMixer.PlayMusic(0);
         yield return new WaitForSeconds(1.0F);
 
-        // gameManager is never assigned in this class, so this pause wait only runs if it is set
-        // elsewhere.
+        // While the game is paused the intro waits here.
         if ((bool) gameManager)
         {
             while (gameManager.GameIsPaused)

@@ -324,9 +324,8 @@ public class HO_Controller : MonoBehaviour
 			DestroyIndex(GO_Index);
 		}
 
-		// Count still holds the last easy slot, so the increment points at the first free slot for
-		// hard objects.
-		Count++;
+		// The hard objects take the slots after the easy ones.
+		Count = EasyCount;
 		//Collect Hard HO Objects and also store them in inActiveHOObjects
 		for(int B=0;B<HardObjects.childCount;B++){  
 			GameObject GO = HardObjects.GetChild(B).gameObject;

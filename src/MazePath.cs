@@ -529,6 +529,7 @@ public class MazePath : MonoBehaviour
         // is standing.
         NewPath();
         ConnectedPath++;
+        UpdateProgress();
 
 
         if (ConnectedPath == ElementCount)
@@ -675,11 +676,13 @@ public class MazePath : MonoBehaviour
 
     IEnumerator PlayTutorialCongrats()
     {
+        // Arrival can clear tutManager while the first clip plays, so the tutorial is kept here.
+        TutorialManager tutorial = tutManager;
         yield return new WaitForSeconds(audioMixer.PlaySfx2(20));
         
         UpdateProgress();
 
-        yield return new WaitForSeconds(tutManager.PlayTutorialCorrectSfx(false));
+        yield return new WaitForSeconds(tutorial.PlayTutorialCorrectSfx(false));
     }
 
     IEnumerator PlayWin()

@@ -139,7 +139,13 @@ public class MemoryGameController : MonoBehaviour {
 
 		StartCoroutine(PlayIntro());
 
-		GameManager.Instance.IsLevel3AlreadyCompleted();
+		if (GameManager.Instance)
+			GameManager.Instance.IsLevel3AlreadyCompleted();
+	}
+
+	void OnDestroy()
+	{
+		objectTappedEvent = null;
 	}
 
 	void Update()
@@ -271,6 +277,9 @@ public class MemoryGameController : MonoBehaviour {
 		}
 		else if (!sequencePlaying)
 		{
+			// The replay timers stop here too, so only Encourage replays the sequence.
+			StopCoroutine("WaitForPlayerToFinish");
+			StopCoroutine("RepeatSequence");
 			ResetSequence();
 			audioMixer.PlaySfx(20);
 			// Play crying audio

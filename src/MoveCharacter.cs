@@ -74,6 +74,8 @@ public class MoveCharacter : MonoBehaviour {
         this.movePoints = movePoints;
         startMove = true;
         indexIntoList = 0;
+        navAgent.SetDestination(movePoints[0]);
+        navAgent.Resume();
         animator.SetTrigger("Walk");
     }
 }

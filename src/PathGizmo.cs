@@ -19,7 +19,7 @@ public class PathGizmo : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        if(Application.isEditor && !Application.isPlaying)
+        if(Application.isEditor && !Application.isPlaying && StartPoint && TargetPoint && AwayPoint)
         {
             StartPoint.SetSiblingIndex(0);
             TargetPoint.SetSiblingIndex(1);

@@ -133,7 +133,8 @@ public class ReactionTimeGameController : MonoBehaviour
         rtTutScript = gameObject.GetComponent<RTGameTutorial>();
 
 		StartCoroutine(PlayIntro());
-		GameManager.Instance.IsLevel3AlreadyCompleted();
+		if (GameManager.Instance)
+			GameManager.Instance.IsLevel3AlreadyCompleted();
     }
 
     IEnumerator PlayIntro() {

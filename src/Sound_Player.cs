@@ -125,10 +125,12 @@ public class Sound_Player : MonoBehaviour {
 			return;
 		}
 		
-		// IsActive is cleared at once, so one tap starts MakeItRight only once.
+		// IsActive is cleared and IsClicked set at once, so one tap starts MakeItRight only once
+		// and a tap while it runs is no wrong answer.
 		if (_InputController.OnTapped(RenderObject)) {
 			if (IsActive) {
 				IsActive = false;
+				IsClicked = true;
 				HelperOff();
 				StartCoroutine("MakeItRight"); //Hot fix
 			} else if (!IsClicked) {

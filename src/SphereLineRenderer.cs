@@ -174,6 +174,7 @@ public class SphereLineRenderer : MonoBehaviour {
 			numberOfCheckpointsReached++;
 			GetComponent<Rigidbody> ().velocity = Vector3.zero;
 			GetComponent<Rigidbody> ().angularVelocity = Vector3.zero;
+			navAgent.ResetPath();
 			
 			// Play congrats audio
 			audioController.PlayCongrats();

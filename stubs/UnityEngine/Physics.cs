@@ -166,12 +166,11 @@ namespace UnityEngine
 		public Vector3 velocity { get { return hasTarget && !isStopped ? (target - transform.position).normalized * speed : Vector3.zero; } set { } }
 		public NavMeshPath path { get { NavMeshPath p = new NavMeshPath(); p.corners = hasTarget ? new[] { transform.position, target } : new Vector3[0]; return p; } }
 
-		/// <summary>The agent walks on its navmesh: it keeps its own height and moves in x and z.</summary>
+		/// <summary>The agent walks on its navmesh: it keeps its own height and moves in x and z. A stopped agent stays stopped until Resume.</summary>
 		public bool SetDestination(Vector3 position)
 		{
 			target = new Vector3(position.x, transform.position.y, position.z);
 			hasTarget = true;
-			isStopped = false;
 			return true;
 		}
 		public bool CalculatePath(Vector3 position, NavMeshPath result)

@@ -78,6 +78,12 @@ namespace Game.Tests
 				play.Do("wait 10.5");
 				Assert.True(game.sequencePlaying);
 				Assert.Equal(0f, Play.Find<UnityEngine.UI.Image>("ProgressBar").fillAmount);
+				// A wrong tap just before the idle replay is due replays the sequence once.
+				Assert.True(play.Until(() => !game.sequencePlaying, 10f));
+				play.Do("wait 9.8", "tap " + wrong.name);
+				played = play.Lines.Count(l => l.StartsWith("clip played: sfx_1"));
+				play.Do("wait 12");
+				Assert.Equal(played + game.inSequenceCharacters.Count, play.Lines.Count(l => l.StartsWith("clip played: sfx_1")));
 			}
 		}
 
@@ -192,7 +198,9 @@ namespace Game.Tests
 				Assert.Contains(play.Lines, l => l.StartsWith("clip played: sfx_wrong"));
 				play.Do("wait 1.2");
 				Assert.Contains(play.Lines, l => l.StartsWith("clip played: voc_encourage3"));
-				play.Do("tap " + first.name, "wait 3");
+				// A second tap on the right animal while its praise plays is no wrong answer.
+				play.Do("tap " + first.name, "tap " + first.name, "wait 3");
+				Assert.Single(play.Lines, l => l.StartsWith("clip played: sfx_wrong"));
 				Assert.True(game.ProgressBar.fillAmount > 0f);
 				Assert.False(Play.Object("Bubble").activeSelf);
 			}

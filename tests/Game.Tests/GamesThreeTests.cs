@@ -210,6 +210,10 @@ namespace Game.Tests
 				{
 					play.Do("drag Sphere " + bush.name);
 					Assert.True(play.Until(() => !bush.GetComponent<MeshCollider>().enabled, 5f));
+					// The sphere stops in the bush's edge, short of the stroke's end.
+					Vector3 stopped = search.transform.position;
+					play.Do("wait 0.1");
+					Assert.Equal(stopped, search.transform.position);
 					Assert.True(play.Until(() => !Play.Field<bool>(search, "stopSphere"), 20f));
 					Assert.Equal(0f, Play.Object("Dog").transform.position.y);
 				}
