@@ -139,6 +139,7 @@ namespace Example
 			scroll.EndY = 8f;
 			scroll.ScrollSpeed = 2f;
 			scroll.Settings = settings;
+			scroll.CreditSlider.onValueChanged.AddListener(v => scroll.SendMessage("OnDragSlider"));
 
 			// The parental gate in front of the links, and the publisher's logo.
 			GameObject gate = Make("ParentalGate", typeof(Animator), typeof(SpriteRenderer));

@@ -119,8 +119,9 @@ public class IconManager : MonoBehaviour
 
     public void PopGoatIcon(int iconIndex)
     {
-        // The tap counts only if it matches this icon's index while the icon is inside the circle.
-        if (iconIndex == ReactionTimeGameController.objectTappedIndex && isIconNearCircle) //if the tapped index is same and circle is in middle then we pop
+        // The tap counts only if the tapped index matches this icon's index while the icon is
+        // inside the circle.
+        if (this.iconIndex == iconIndex && isIconNearCircle) //if the tapped index is same and circle is in middle then we pop
         {
             PopIcon();
         }

@@ -73,5 +73,6 @@ public class Indicator : MonoBehaviour
 	{
 		IndicatorObject.SetActive(false);
 		Active=false;
+		Duration = WaitDuration;
 	}
 }

@@ -33,8 +33,8 @@ public class InputController : MonoBehaviour
         NONE
     }
     /// <summary>
-    /// GetTouchScreenRect uses this to choose the lower pixel edge: TOP and NONE give 0, MID gives
-    /// half the screen height, BOTTOM gives the full height.
+    /// GetTouchScreenRect uses this to choose the lower pixel edge (the origin is bottom-left):
+    /// BOTTOM and NONE give 0, MID gives half the screen height, TOP gives the full height.
     /// </summary>
     public enum ScreenYDiv
     {
@@ -355,7 +355,9 @@ public class InputController : MonoBehaviour
         // component's next Update.
         Tapped = false;
         LongTapped = false;
-        DoubleTapped = false;
+        // On handhelds GetInput has just set DoubleTapped for this frame.
+        if (SystemInfo.deviceType != DeviceType.Handheld)
+            DoubleTapped = false;
         SwipedLeft = false;
         SwipedRight = false;
         SwipedUp = false;
@@ -414,6 +416,10 @@ public class InputController : MonoBehaviour
 		if(InputDown)
 		{
 			IsDown=true;
+			// The timer starts at the press (InputDown stays set while the finger is down), so the
+			// release measures how long it was held.
+			if(!IsTouching)
+				InputTimer=Time.time;
 			IsTouching=true;
 			IsReleased=false;
 			Tapped=false;
@@ -429,7 +435,6 @@ public class InputController : MonoBehaviour
 			{
 				IsTouching=false;
 				IsReleased=true;
-				InputTimer=Time.time;
 			}
 
 		}
@@ -591,13 +596,13 @@ public class InputController : MonoBehaviour
         switch (startScreenY)
         {
             case ScreenYDiv.TOP:
-                miny = 0;
+                miny = ScreenHeight;
                 break;
             case ScreenYDiv.MID:
                 miny = ScreenHeight * 0.5f;
                 break;
             case ScreenYDiv.BOTTOM:
-                miny = ScreenHeight;
+                miny = 0;
                 break;
             case ScreenYDiv.NONE:
                 miny = 0;
@@ -697,6 +702,7 @@ public class InputController : MonoBehaviour
             // The delta is zeroed every frame, so a frame without touches ends any swipe in
             // Update.
             InputDelta = Vector2.zero;
+            InputUp = false;
             if (Input.touchCount > 0)
             {
 				InputUp=false;

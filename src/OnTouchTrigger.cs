@@ -62,10 +62,12 @@ public class OnTouchTrigger : MonoBehaviour
     IEnumerator TriggerTouch()
     {
         IsPlaying = true;
-        _Animator.SetTrigger(TouchTrigger);
+        if (_Animator)
+            _Animator.SetTrigger(TouchTrigger);
         yield return new WaitForSeconds(SoundDelayTime);
         yield return new WaitForSeconds(audioMixer.PlaySfx2(indexToClipInAudioMixer));
-        _Animator.SetTrigger(DefaultTrigger);
+        if (_Animator)
+            _Animator.SetTrigger(DefaultTrigger);
         IsPlaying = false;
     }
 }

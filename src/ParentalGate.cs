@@ -41,7 +41,8 @@ public class ParentalGate : MonoBehaviour
         isBackButtonPressed = false;
         buttonHeld = false;
         SettingParent.GetComponent<ToggleSubmenu>().IsParentInfoEnable = false;
-        StartCoroutine(JiggleButton());
+        StopCoroutine("JiggleButton");
+        StartCoroutine("JiggleButton");
     }
     
     // Update is called once per frame
@@ -63,8 +64,8 @@ public class ParentalGate : MonoBehaviour
             }
         }
 
-        // While the back flag is set, Init runs on every frame, so the gate stays closed and the
-        // bar stays empty.
+        // A set back flag runs Init, which closes the gate, empties the bar, clears the flag and
+        // restarts the one jiggle loop.
         if (isBackButtonPressed)
         {
             Init();

@@ -143,12 +143,12 @@ public class PauseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs on both the pause and the resume callbacks, so each call flips the menu no matter what
-    /// pauseStatus is.
+    /// Leaving the app opens the menu, so the game is paused when the player comes back.
     /// </summary>
     void OnApplicationPause(bool pauseStatus)
     {
-        Toggle();
+        if (pauseStatus && !SubMenuActive)
+            Toggle();
     }
 
     void ToggleMusic()
@@ -219,10 +219,11 @@ public class PauseMenu : MonoBehaviour
 
     void GotoHUB()
     {
-        // Sets a flag when a load is already underway.
+        // A load already underway is not started again.
         if (IsBusy)
         {
             BreakLoop = true;
+            return;
         }
         if (Loader)
         {

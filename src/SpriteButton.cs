@@ -327,6 +327,13 @@ public class SpriteButton : MonoBehaviour {
 	{
 		GameObject TouchedObject;
 		
+		// Released lasts until this runs again on the next frame, so other scripts see it for
+		// one frame.
+		if(ButtonState== SPButtonStates.Released)
+		{
+			ButtonState= SPButtonStates.Normal;
+		}
+		
 		if(SpriteComp.sprite==null)
 		{
 			TouchedObject=TextObject;
@@ -361,7 +368,7 @@ public class SpriteButton : MonoBehaviour {
 			
 			if(NormalTrigger !="" )
 			{
-				AnimatorComp.SetTrigger(OnReleaseTrigger);
+				AnimatorComp.SetTrigger(NormalTrigger);
 			}
 			ChangeTextColor(ButtonColor01);
 			SpriteComp.color=ButtonColorNormal;
@@ -374,31 +381,24 @@ public class SpriteButton : MonoBehaviour {
 			}
 			StartCoroutine(DoAction());	
 		}
-		
-		// Released lasts only until the end of this frame, so other scripts see Normal again on
-		// the next frame.
-		if(ButtonState== SPButtonStates.Released)
-		{
-			ButtonState= SPButtonStates.Normal;
-		}
 	}
 	
 	/// <summary>
 	/// Waits for the length of the current animator state, fires the release trigger, then waits
-	/// for the new state's length before running Action. It needs an Animator on this object.
+	/// for the new state's length before running Action; without an Animator it runs Action at once.
 	/// </summary>
 	IEnumerator DoAction()
 	{
 		
-		float AnimTime = AnimatorComp.GetCurrentAnimatorStateInfo(0).length;
+		float AnimTime = AnimatorComp ? AnimatorComp.GetCurrentAnimatorStateInfo(0).length : 0f;
 		yield return new WaitForSeconds(AnimTime);
 		SpriteComp.sprite=NormalSprite;
 		
-		if(OnReleaseTrigger.Length>0)
+		if(AnimatorComp && OnReleaseTrigger.Length>0)
 		{
 			AnimatorComp.SetTrigger(OnReleaseTrigger);
 		}
-		AnimTime = AnimatorComp.GetCurrentAnimatorStateInfo(0).length;
+		AnimTime = AnimatorComp ? AnimatorComp.GetCurrentAnimatorStateInfo(0).length : 0f;
 		yield return new WaitForSeconds(AnimTime);
 		Action ();
     }
@@ -692,8 +692,7 @@ public class SpriteButton : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Toggles FacingRight between 1 and -1 and multiplies the sprite's current x scale by the new
-	/// value.
+	/// Toggles FacingRight between 1 and -1 and gives the sprite's x scale that sign.
 	/// </summary>
 	public void FlipH()
 	{
@@ -705,14 +704,13 @@ public class SpriteButton : MonoBehaviour {
 			FacingRight=1;
 		}
 		Vector3 NewScr=SpriteObject.transform.localScale;
-		NewScr.x*=FacingRight;
+		NewScr.x=Mathf.Abs(NewScr.x)*FacingRight;
 		
 		SpriteObject.transform.localScale=NewScr;
 	}
 	
 	/// <summary>
-	/// Toggles FacingUp between 1 and -1 and multiplies the sprite's current y scale by the new
-	/// value.
+	/// Toggles FacingUp between 1 and -1 and gives the sprite's y scale that sign.
 	/// </summary>
 	public void FlipV()
 	{
@@ -724,7 +722,7 @@ public class SpriteButton : MonoBehaviour {
 			FacingUp=1;
 		}
 		Vector3 NewScr=SpriteObject.transform.localScale;
-		NewScr.y*=FacingUp;
+		NewScr.y=Mathf.Abs(NewScr.y)*FacingUp;
 		
 		SpriteObject.transform.localScale=NewScr;
 	}

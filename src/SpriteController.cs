@@ -126,12 +126,13 @@ public class SpriteController : MonoBehaviour {
 
 			tRect.x += ClipLeft;
 			tRect.width -= ClipRight + ClipLeft;
-			tRect.y += ClipTop;
+			// The rect's origin is its bottom-left corner, so the bottom clip moves it up.
+			tRect.y += ClipBottom;
 			tRect.height -= ClipBottom + ClipTop;
 			
-			// Builds a new Sprite on every call. SpritePivot is handed to Sprite.Create as given,
-			// and the pivot setters keep it within -1 to 1.
-			MySprite = Sprite.Create(tTexture, tRect, SpritePivot);
+			// Builds a new Sprite on every call, at the source's pixels per unit. SpritePivot is
+			// handed to Sprite.Create as given, and the pivot setters keep it within -1 to 1.
+			MySprite = Sprite.Create(tTexture, tRect, SpritePivot, OrgSprite.pixelsPerUnit);
 			SpriteComp.sprite = MySprite;
 			SpriteComp.color = SpriteColor;
 			SpriteComp.sortingOrder = LayerIndex;

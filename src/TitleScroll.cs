@@ -52,7 +52,7 @@ public class TitleScroll : MonoBehaviour {
 	}
 	
 	void OnDragSlider () {
-		float NewPos = StartPos.y + (CreditSlider.value * (Distance));
+		float NewPos = EndY - (CreditSlider.value * (Distance));
 		transform.position = new Vector3(StartPos.x, NewPos, StartPos.z);
 	}
 	

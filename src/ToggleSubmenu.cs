@@ -515,6 +515,7 @@ submenu button script
 		_Animator.SetTrigger ("FoldUp");
 		Submenu.SetActive (true);
 		SubMenuActive = false;
+		GameManager.Instance.GameIsPaused = false;
 		SfxVolume.SetActive (false);
 		MusicVolume.SetActive (false);
 		LocalDialogue.SetActive (false);

@@ -37,6 +37,9 @@ public class TutorialManager : MonoBehaviour {
 	public void ChangeAnimation(int index)
 	{
 		indexIntoAnimators = index;
+		// The clone of the previous tutorial is removed first.
+		if (animator)
+			Destroy(animator.gameObject);
 		// The clone is parented under refTransform and starts hidden; ShowTutorial is what reveals
 		// it.
 		GameObject clone = (GameObject)Instantiate(tutorialAnimators[index]);

@@ -52,7 +52,10 @@ namespace Game.Tests
 				Transform first = game.inSequenceCharacters[0].transform;
 				Assert.Equal(first.position, Play.Object("TutorialHand").transform.position);
 				Assert.True(first.Find("Glow").gameObject.activeSelf);
-				play.Do("tap " + first.name, "wait 0.1");
+				// A finger held past the long-tap time is no tap; a long tap counts as one.
+				play.Do("hold " + first.name + " 1.5", "wait 0.1");
+				Assert.DoesNotContain(play.Lines, l => l.StartsWith("clip played: sfx_right"));
+				play.Do("hold " + first.name + " 0.6", "wait 0.1");
 				Assert.Contains(play.Lines, l => l.StartsWith("clip played: sfx_right"));
 				Assert.Equal("rotate", first.GetComponent<Animator>().lastTrigger);
 			}

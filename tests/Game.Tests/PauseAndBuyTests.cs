@@ -43,6 +43,13 @@ namespace Game.Tests
 				Assert.True(Play.Object("PauseIcon").activeSelf);
 				play.Do("wait 1");
 				Assert.NotEqual(held, icon.position);
+
+				// Leaving the app pauses the game; coming back leaves it paused, menu open.
+				UnityEngine.Runtime.Pause(true);
+				Assert.True(Play.Game.GameIsPaused);
+				UnityEngine.Runtime.Pause(false);
+				Assert.True(Play.Game.GameIsPaused);
+				Assert.True(Play.Object("PlayIcon").activeSelf);
 			}
 		}
 

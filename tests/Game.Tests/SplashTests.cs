@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -51,7 +52,12 @@ namespace Game.Tests
 				Assert.False(Play.Object("backButtonExitPopUpObj").activeSelf);
 				Assert.True(Play.Object("PlayButton").activeSelf);
 
-				play.Do("key escape", "tap ExitYes", "wait 0.6");
+				// With the settings open, the prompt folds them and the game is no longer paused.
+				play.Do("tap SettingsButton", "wait 0.6");
+				Assert.True(Play.Game.GameIsPaused);
+				play.Do("key escape", "wait 0.1");
+				Assert.False(Play.Game.GameIsPaused);
+				play.Do("tap ExitYes", "wait 0.6");
 				Assert.True(play.Printed("Application.Quit"));
 			}
 		}
@@ -115,6 +121,9 @@ namespace Game.Tests
 				Assert.True(y > -6f);
 				play.Do("hold Title 1");
 				Assert.True(Mathf.Abs(credits.position.y - y) < 0.2f);
+				// The slider reads 1 at the start and 0 at the end, and moving it places the credits.
+				play.Do("call CreditSlider set_value 0.75");
+				Assert.Equal(-2.5f, credits.position.y, 3);
 				play.Do("wait 8");
 				Assert.False(Play.Object("CreditsDialogue").activeSelf);
 			}
@@ -178,6 +187,12 @@ namespace Game.Tests
 				play.Do("key escape", "wait 0.1");
 				Assert.False(Play.Object("ParentalMsgBox").activeSelf);
 				Assert.Equal(0f, Play.Find<Image>("LoadBar").fillAmount);
+				// Each press restarts the gate, whose button still jiggles every 6 or 7 seconds.
+				play.Do("key escape", "wait 0.1");
+				List<string> triggers = Play.Find<Animator>("ParentalGate").triggers;
+				int jiggles = triggers.Count(t => t == "Jiggle");
+				play.Do("wait 14");
+				Assert.InRange(triggers.Count(t => t == "Jiggle") - jiggles, 2, 3);
 			}
 		}
 
