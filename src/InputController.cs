@@ -700,12 +700,11 @@ public class InputController : MonoBehaviour
 		// OnGUI.
 		if(SystemInfo.deviceType==DeviceType.Handheld ) {
             // The delta is zeroed every frame, so a frame without touches ends any swipe in
-            // Update.
+            // Update; InputUp is cleared too, so it holds only in the release frame.
             InputDelta = Vector2.zero;
             InputUp = false;
             if (Input.touchCount > 0)
             {
-				InputUp=false;
 
 				InputDelta = Input.GetTouch(0).deltaPosition; //ADDITION ADDED TO CALCULATE SWIPE
 				
