@@ -719,6 +719,9 @@ public class InputController : MonoBehaviour
 
 						InputDown = true;
                         InputUp=false;
+						// A new touch ends any earlier one whose release fell while input was
+						// blocked, so Update times this press from its own start.
+						IsTouching=false;
                         InputPosition = Input.GetTouch(0).position;
 						TapPos=InputPosition;
 						DoubleTapped = false;

@@ -46,12 +46,17 @@ namespace Game.Tests
 				Assert.Equal(game.HiddenObjects[0].transform.position, Play.Object("TutorialHand").transform.position);
 				play.Do("tap " + game.HiddenObjects[1].name, "wait 0.1");
 				Assert.Contains(play.Lines, l => l.StartsWith("clip played: voc_encourage3"));
-				play.Do("wait 1.5", "tap " + game.HiddenObjects[0].name, "wait 0.1");
+				// A quick second tap on nothing, whose release falls while the right tap is answered.
+				string twin = game.HiddenObjects[0].name.StartsWith("Easy") ? "Hard0" : "Easy0";
+				play.Do("wait 1.5", "tap " + game.HiddenObjects[0].name, "tap " + twin, "wait 0.1");
 				Assert.False(game.HiddenObjects[0].activeSelf);
 				Assert.False(Play.Object("Prompt0").activeSelf);
 				Assert.Equal(0.2f, game.ProgressBar.fillAmount, 3);
 				Assert.True(play.Until(() => play.Lines.Any(l => l.StartsWith("clip played: voc_tutorial3")), 5f));
 				Assert.True(play.Until(() => Play.Object("Prompt1").activeSelf, 6f));
+				Assert.True(play.Until(() => Play.Field<bool>(game, "IsActive") && Play.InputAllowed, 6f));
+				play.Do("tap " + game.HiddenObjects[1].name, "wait 0.1");
+				Assert.Equal(0.4f, game.ProgressBar.fillAmount, 3);
 
 				play.Until(() => Play.Field<int>(game, "IndexNow") >= 5 || (Play.Field<bool>(game, "IsActive") && Play.InputAllowed && TapNext(play, game)), 60f);
 				play.Do("wait 0.5");
