@@ -15,7 +15,7 @@ public class AudioController : MonoBehaviour {
 	public bool			MusicOnStart;
 	public bool			IntroOnStart;
 	public bool			IgnoreIntro;
-	private System.Random RandomSeed;
+	private System.Random RandomGenerator;
 	private AudioMixer	audioMixer;
 	public int			WrongClipsCount;
 	public int			RightClipsCount;
@@ -55,7 +55,7 @@ public class AudioController : MonoBehaviour {
 		followUpClipsIndexStart	= rightClipsIndexStart + RightClipsCount;
 		levelWinClipsIndexStart	= followUpClipsIndexStart + FollowupClipsCount;
 		
-		RandomSeed		= new System.Random();                         // initalize random number generator
+		RandomGenerator		= new System.Random();                         // initalize random number generator
 
 		Loader.SetActive (false);
 	}
@@ -73,8 +73,7 @@ public class AudioController : MonoBehaviour {
 			return 0;
 		}
 
-		float Length = 0.0f;
-		Length	= audioMixer.AudioObjects[introClipIndex].length;
+		float Length = audioMixer.AudioObjects[introClipIndex].length;
 		StartCoroutine (IntroTutorial ());
 
 		// The intro length plus one second of padding.
@@ -147,28 +146,28 @@ public class AudioController : MonoBehaviour {
 		}
 
 		// System.Random.Next excludes the upper bound, so the result is 0 to WrongClipsCount - 1.
-		int ClipNo				= RandomSeed.Next (0, WrongClipsCount);
+		int ClipNo				= RandomGenerator.Next (0, WrongClipsCount);
 
 		return audioMixer.PlaySfx2(wrongClipsIndexStart + ClipNo);
 	}
 
 	public float PlayCongratsFollowup ()
 	{
-		RandomSeed = new System.Random();
+		RandomGenerator = new System.Random();
 		if (RightClipsCount == 0)
 		{
 			return 0.0f;
 		}
 
 		int FollowupClipNo		= 0;
-		int RightClipNo			= RandomSeed.Next (0, RightClipsCount);
+		int RightClipNo			= RandomGenerator.Next (0, RightClipsCount);
 		// The returned length covers the right clip plus the follow-up, matching the chain in
 		// CongratsFollowup.
 		float Length			= audioMixer.AudioObjects[rightClipsIndexStart + RightClipNo].length;
 
 		if (FollowupClipsCount > 0)
 		{
-			FollowupClipNo		= RandomSeed.Next (0, FollowupClipsCount);
+			FollowupClipNo		= RandomGenerator.Next (0, FollowupClipsCount);
 			Length				+= audioMixer.AudioObjects[followUpClipsIndexStart + FollowupClipNo].length;
 		}
 
@@ -186,7 +185,7 @@ public class AudioController : MonoBehaviour {
 			return 0.0f;
 		}
 		
-		int RightClipNo			= RandomSeed.Next (0, RightClipsCount);
+		int RightClipNo			= RandomGenerator.Next (0, RightClipsCount);
 		float Length			= audioMixer.AudioObjects[rightClipsIndexStart + RightClipNo].length;
 
 		StopCoroutine ("Congrats");

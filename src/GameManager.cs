@@ -235,11 +235,9 @@ public class GameManager : MonoBehaviour
         // are read by position, so both methods must change together.
         string state = PlayerPrefs.GetString("GameData");
         
-        int goodnighttemp = -11;
-        
-        goodnighttemp = PlayerPrefs.GetInt("GameNewChallenge");
+        int newChallenge = PlayerPrefs.GetInt("GameNewChallenge");
 
-		if (goodnighttemp == 1)
+		if (newChallenge == 1)
 		{
 			GoodNightGameOnceComplete = true;
 		}
