@@ -131,14 +131,14 @@ public class CharacterTouchResponder : MonoBehaviour
 		// fire off the tapped event for the memory game
 		if (inputController.OnTapped (objectWithRenderer))
 		{
-			if ((MemoryGameController.objectTappedEvent != null)) {
+			if (MemoryGameController.objectTappedEvent != null) {
 				MemoryGameController.objectTappedEvent (gameObject);	
 			}
 		}
 
 		// A long tap counts the same as a tap.
 		if (inputController.OnLongTapped (objectWithRenderer)) {
-			if ((MemoryGameController.objectTappedEvent != null)) {
+			if (MemoryGameController.objectTappedEvent != null) {
 				MemoryGameController.objectTappedEvent (gameObject);	
 			}
 		}

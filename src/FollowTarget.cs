@@ -33,13 +33,13 @@ public class FollowTarget : MonoBehaviour {
 		// ignored), this companion is registered with the player.
 		if(!Activated)
 		{
-			Vector3 tTemp1 = Player.transform.position;
-			tTemp1.z = 0;
-			Vector3 tTemp = transform.position;
-			tTemp.z = 0;
+			Vector3 playerPosition = Player.transform.position;
+			playerPosition.z = 0;
+			Vector3 ownPosition = transform.position;
+			ownPosition.z = 0;
 
-			float tDistance = Vector3.Distance(tTemp, tTemp1);
-			if(tDistance<= ActivateRadius)
+			float distance = Vector3.Distance(ownPosition, playerPosition);
+			if(distance<= ActivateRadius)
 			{
 				Activated = true;
 				Player.SendMessage("AddTarget", gameObject);

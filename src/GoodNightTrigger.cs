@@ -23,7 +23,7 @@ public class GoodNightTrigger : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if ((bool)GameManager.Instance && GameManager.Instance.GameIsPaused)
+        if (GameManager.Instance && GameManager.Instance.GameIsPaused)
         {
             return;
         }
