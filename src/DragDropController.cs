@@ -425,7 +425,7 @@ public class DragDropController : MonoBehaviour {
 		int count = 0;
 		for(int i=0; i< transform.childCount;i++) {
 			if(transform.GetChild(i).gameObject.activeSelf) {
-				Transform g = transform.GetChild(i).transform.FindChild("Thumb");
+				Transform g = transform.GetChild(i).FindChild("Thumb");
 				ThumbPos[count++] = g.localPosition;
 			}
 		}
@@ -438,7 +438,7 @@ public class DragDropController : MonoBehaviour {
 		count = 0;
 		for(int i=0; i< transform.childCount;i++) {
 			if(transform.GetChild(i).gameObject.activeSelf) {
-				Transform g = transform.GetChild(i).transform.FindChild("Thumb");
+				Transform g = transform.GetChild(i).FindChild("Thumb");
 				g.localPosition = ThumbPos[count++];
 				// Update the Position for Drag and Drop
 				g.SetSiblingIndex(i);
@@ -468,7 +468,7 @@ public class DragDropController : MonoBehaviour {
 		int j = 0;
 		for(int i=0;i<transform.childCount;i++) {
 			if(transform.GetChild(i).gameObject.activeSelf) {
-				Transform g = transform.GetChild(i).transform.FindChild("Thumb");
+				Transform g = transform.GetChild(i).FindChild("Thumb");
 				Width = Width + g.GetComponent<Renderer>().bounds.size.x; // Size of this piece
 				Pairs.Add(new Vector2(g.position.x,j));
 				j++;
@@ -499,7 +499,7 @@ public class DragDropController : MonoBehaviour {
 				continue;
 			}
 			
-			Transform g = transform.GetChild(Index).transform.FindChild("Thumb");
+			Transform g = transform.GetChild(Index).FindChild("Thumb");
 			
 			// Add first before Offsetting; LEFT ANCHOR
 			Origin = Origin + (g.GetComponent<Renderer>().bounds.size.x/2f);
@@ -527,7 +527,7 @@ public class DragDropController : MonoBehaviour {
 	void OnDrawGizmos() {
 		
 		for(int i=0;i<transform.childCount;i++) {
-			Transform g = transform.GetChild(i).transform.FindChild("Thumb");
+			Transform g = transform.GetChild(i).FindChild("Thumb");
 			
 			Vector2 Size = (Vector2)g.GetComponent<Renderer>().bounds.size;
 			// Rect is built but not used; only the wire cube is drawn.

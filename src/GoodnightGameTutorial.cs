@@ -84,7 +84,7 @@ public class GoodnightGameTutorial : MonoBehaviour
 
             yield return new WaitForSeconds(0.001F);
 
-            if ((bool)GameManager.Instance)
+            if (GameManager.Instance)
             {
                 while (GameManager.Instance.GameIsPaused)
                 {

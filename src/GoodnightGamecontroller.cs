@@ -83,7 +83,7 @@ public class GoodnightGamecontroller : MonoBehaviour
         yield return new WaitForSeconds(1.0F);
 
         // While the game is paused the intro waits here.
-        if ((bool) gameManager)
+        if (gameManager)
         {
             while (gameManager.GameIsPaused)
             {

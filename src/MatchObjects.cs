@@ -46,7 +46,7 @@ public class MatchObjects : MonoBehaviour
             return;
         }
        
-        if ((bool)GameManager.Instance && GameManager.Instance.GameIsPaused)
+        if (GameManager.Instance && GameManager.Instance.GameIsPaused)
         {
             return;
         }

@@ -581,7 +581,7 @@ public class MazePath : MonoBehaviour
         {
             if (ResetPathFx)
             {
-                Vector3 pos = PathRoot[ConnectedPath].GetChild(i).transform.position;
+                Vector3 pos = PathRoot[ConnectedPath].GetChild(i).position;
                 GameObject fr = Instantiate(ResetPathFx, new Vector3(pos.x, 10, pos.z), Quaternion.identity) as GameObject;
                 fr.GetComponent<CFX_AutoDestructShuriken>().enabled = true;
                 fr.SetActive(true);

@@ -193,16 +193,16 @@ public class ReactionTimeGameController : MonoBehaviour
         if(isTutorialPlaying) {
             if(circledIcon != -1) {
                 // circledIcon holds the circled icon's character number, which is 1-based.
-                MainCharacterManager mObj = mainObjects[circledIcon - 1];
+                MainCharacterManager circledCharacter = mainObjects[circledIcon - 1];
                 latestIconInCircle = circledIcon;
-                mObj.SetGlow(true);
-                rtTutScript.ShowTutorialAt(mObj.objectWithRenderer.transform.position);
+                circledCharacter.SetGlow(true);
+                rtTutScript.ShowTutorialAt(circledCharacter.objectWithRenderer.transform.position);
             } else {
                 rtTutScript.HideTutorial();
                 
                 if(latestIconInCircle != -1) {
-                    MainCharacterManager mO = mainObjects[latestIconInCircle - 1];
-                    mO.SetGlow(false);
+                    MainCharacterManager lastCircledCharacter = mainObjects[latestIconInCircle - 1];
+                    lastCircledCharacter.SetGlow(false);
                 }                
             }
         }
@@ -245,8 +245,8 @@ public class ReactionTimeGameController : MonoBehaviour
             wrongTapCount ++;
 			// A wrong tap cuts speed by the same percentage, clamped at the speed captured in
 			// Start.
-			float newSect = scrollSpeed * (1 - percentageSpeedIncr/100f);
-            scrollSpeed = newSect < _initScrollSpeed? _initScrollSpeed : newSect;
+			float newSpeed = scrollSpeed * (1 - percentageSpeedIncr/100f);
+            scrollSpeed = newSpeed < _initScrollSpeed? _initScrollSpeed : newSpeed;
 			foreach(GameObject gObj in objectsScrolling){
 				gObj.SendMessage("SetSpeed", scrollSpeed, SendMessageOptions.DontRequireReceiver);
 			}

@@ -160,11 +160,11 @@ public class SoundGameController : MonoBehaviour {
 			// Replays the current animal's sound every RepeatTime seconds until it is tapped.
 			if (GameRepeat > RepeatTime) {
 				TimeRepeat = Time.time;
-				activeSoundObjects[IndexNow].gameObject.SendMessage("PlaySound");
+				activeSoundObjects[IndexNow].SendMessage("PlaySound");
 			}
 			
 			if (TimeNow > HelpInterval) {
-				activeSoundObjects[IndexNow].gameObject.SendMessage("ShowHelp");
+				activeSoundObjects[IndexNow].SendMessage("ShowHelp");
 				TimeStart = Time.time;
 			}
 			
@@ -182,33 +182,33 @@ public class SoundGameController : MonoBehaviour {
 		
 		// Half the animals come from group1, rounded down, and the rest from group2, e.g. 7 gives
 		// 3 and 4; each group needs at least that many entries.
-		int c = numberOfObjects / 2;
-		int j = 0;
+		int group1Count = numberOfObjects / 2;
+		int pick = 0;
 		List<int> group1RandomSequence = new List<int>();		
 		for(int i = 0; i < group1.Length; i++) {
 			group1[i].SetActive(false);
 			group1RandomSequence.Add(i);
 		}
-		for(int i = 0; i < c; i++) {
+		for(int i = 0; i < group1Count; i++) {
 			// Draws without replacement: the chosen index leaves the pool, so no object is picked
 			// twice.
-			j = UnityEngine.Random.Range(0, group1RandomSequence.Count);
-			group1[group1RandomSequence[j]].SetActive(true);
-			activeSoundObjects.Add(group1[group1RandomSequence[j]]);
-			group1RandomSequence.Remove(group1RandomSequence[j]);
+			pick = UnityEngine.Random.Range(0, group1RandomSequence.Count);
+			group1[group1RandomSequence[pick]].SetActive(true);
+			activeSoundObjects.Add(group1[group1RandomSequence[pick]]);
+			group1RandomSequence.Remove(group1RandomSequence[pick]);
 		}
 		
-		int d = numberOfObjects - c;
+		int group2Count = numberOfObjects - group1Count;
 		List<int> group2RandomSequence = new List<int>();
 		for(int i = 0; i < group2.Length; i++) {
 			group2[i].SetActive(false);
 			group2RandomSequence.Add(i);
 		}
-		for(int i = 0; i < d; i++) {
-			j = UnityEngine.Random.Range(0, group2RandomSequence.Count);
-			group2[group2RandomSequence[j]].SetActive(true);
-			activeSoundObjects.Add(group2[group2RandomSequence[j]]);
-			group2RandomSequence.Remove(group2RandomSequence[j]);
+		for(int i = 0; i < group2Count; i++) {
+			pick = UnityEngine.Random.Range(0, group2RandomSequence.Count);
+			group2[group2RandomSequence[pick]].SetActive(true);
+			activeSoundObjects.Add(group2[group2RandomSequence[pick]]);
+			group2RandomSequence.Remove(group2RandomSequence[pick]);
 		}
 	}
 	
@@ -244,33 +244,32 @@ public class SoundGameController : MonoBehaviour {
 			ChooseRandomObjects(8);
 
 		int k = 0;
-		int A = TotalCycles + activeSoundObjects.Count;
-		PlayList = new Vector3[A];
+		PlayList = new Vector3[TotalCycles + activeSoundObjects.Count];
 		RemainingCycles = TotalCycles;
 		
-		int E = 0; // Multiple Counter
+		int extraPlays = 0;
 		RandomGen = new System.Random((int)(DateTime.Now.Ticks));
 		//here each aniaml gets play atleast once
 		for (int i = 0; i < activeSoundObjects.Count; i++) {
 			
 			PlayList[k] = new Vector3(i, 0, 0);
 			k++;
-			// With TotalCycles 2, H is 1 and Random.Next(1, 1) returns 1, so the first two animals
-			// each get one extra play; for 6 animals PlayList becomes 0,0,1,1,2,3,4,5 and
+			// With TotalCycles 2, maxExtraPlays is 1 and Random.Next(1, 1) returns 1, so the first two
+			// animals each get one extra play; for 6 animals PlayList becomes 0,0,1,1,2,3,4,5 and
 			// RemainingCycles ends at 0, filling all 8 slots.
 			if (RemainingCycles > 0) {
-				//H mean maximum cycle based on random from remaining cycles
-				int H = Mathf.Max(RemainingCycles / 2, 1);
+				//the most extra plays, taken from half the remaining cycles
+				int maxExtraPlays = Mathf.Max(RemainingCycles / 2, 1);
 				RandomGen = new System.Random();
-				E = RandomGen.Next(1, H);
-				for (int j = 0; j < E; j++) {
+				extraPlays = RandomGen.Next(1, maxExtraPlays);
+				for (int j = 0; j < extraPlays; j++) {
 					PlayList[k] = new Vector3(i, 0, 0);
 					k++;
 				}
-				RemainingCycles -= E;
+				RemainingCycles -= extraPlays;
 				
-				if (activeSoundObjects[i].gameObject.activeSelf)
-					activeSoundObjects[i].SendMessage("UpdateCycles", E);
+				if (activeSoundObjects[i].activeSelf)
+					activeSoundObjects[i].SendMessage("UpdateCycles", extraPlays);
 			}
 		}
 			// Any leftover budget is credited to the last animal's counter only; no PlayList
@@ -356,12 +355,12 @@ public class SoundGameController : MonoBehaviour {
 		RepeatTime = RandomGen.Next((int)RepeatInterval.x, (int)RepeatInterval.y);
 		
 		IndexNow = (int)PlayList[PlayingIndex].x;
-		GameObject ItemActive1 = activeSoundObjects[IndexNow].gameObject;
+		GameObject activeItem = activeSoundObjects[IndexNow];
 		
-		if (ItemActive1.activeSelf) {
+		if (activeItem.activeSelf) {
 			
 			//Sends message to sound object to play its audio
-			ItemActive1.gameObject.SendMessage("PlaySound");
+			activeItem.SendMessage("PlaySound");
 			
 			// The bubble opens once per round at step 1, sized natively and then shrunk by 1.45;
 			// RightTap restores scale one, so the shrink does not compound across rounds.
@@ -380,7 +379,7 @@ public class SoundGameController : MonoBehaviour {
 	
 	Sprite GetAnimalSprite(int pos) {
 		
-		AnimalSprites AnimalSprite = Animals.FirstOrDefault(animal => animal.Name == activeSoundObjects[IndexNow].gameObject.name);
+		AnimalSprites AnimalSprite = Animals.FirstOrDefault(animal => animal.Name == activeSoundObjects[IndexNow].name);
 		switch(pos) {
 			case 1 : AnimalSprites.CurrentPosition = 1;
 				return AnimalSprite.SpriteStep_1;
@@ -412,15 +411,15 @@ public class SoundGameController : MonoBehaviour {
 		// random later entry of a different animal.
 		for (int i = 1; i < Array.Length - 1; i++) {
 		  if (Array[i].x == Array[i - 1].x) {
-			  int IndexRundom = RandomGen.Next(i + 1, Array.Length);
-			  while (Array[i].x == Array[IndexRundom].x) {
+			  int randomIndex = RandomGen.Next(i + 1, Array.Length);
+			  while (Array[i].x == Array[randomIndex].x) {
 				   // At the second-to-last entry only one later index exists, so the retry loop
 				   // stops instead of drawing again.
 				   if (i + 2 == Array.Length) break;
-				   IndexRundom = RandomGen.Next(i + 1, Array.Length);
+				   randomIndex = RandomGen.Next(i + 1, Array.Length);
 			   }
-			   Vector3 Temp = Array[IndexRundom];
-			   Array[IndexRundom] = Array[i];
+			   Vector3 Temp = Array[randomIndex];
+			   Array[randomIndex] = Array[i];
 			   Array[i] = Temp;
 		   }
 		}
@@ -527,8 +526,8 @@ public class SoundGameController : MonoBehaviour {
 		
 		// PlayingIndex already counts the round just solved, e.g. after the first correct tap of 8
 		// entries the bar shows 1/8 = 0.125, and it reaches 1 on the last.
-		float ProgressBartate = (PlayingIndex * 100f / (TotalCycles + activeSoundObjects.Count) ) / 100f;
-		ProgressBar.fillAmount = ProgressBartate;
+		float progress = (PlayingIndex * 100f / (TotalCycles + activeSoundObjects.Count) ) / 100f;
+		ProgressBar.fillAmount = progress;
 		
 		if (PlayingIndex == PlayList.Length)
 			StartCoroutine(DeActivate());
