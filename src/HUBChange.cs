@@ -688,7 +688,7 @@ public class HUBChange : MonoBehaviour
         lampUnlockEffect.SetActive(true);
         yield return new WaitForSeconds(audioMixer.PlaySfx2Overlap(10));
         lampUnlockEffect.GetComponent<ParticleSystem>().enableEmission = false;
-        lampUnlockEffect.transform.GetChild(0).transform.GetComponent<ParticleSystem>().enableEmission = false;
+        lampUnlockEffect.transform.GetChild(0).GetComponent<ParticleSystem>().enableEmission = false;
         lampParticleEffect.SetActive(true);
         _isPlayingSkyUnlockTutorial = false;
     }

@@ -87,13 +87,13 @@ public class SpriteParralax : MonoBehaviour
             for (int i = 0; i < transform.childCount; i++)
             {
 
-                Vector3 newPosition = transform.GetChild(i).transform.localPosition;
+                Vector3 newPosition = transform.GetChild(i).localPosition;
                 newPosition.x += localSpeed * Time.deltaTime;
                 if (newPosition.x < LeftExtent)
                 {
                     newPosition.x = RightExtent;
                 }
-                transform.GetChild(i).transform.localPosition = newPosition;
+                transform.GetChild(i).localPosition = newPosition;
             }
         }
     }
