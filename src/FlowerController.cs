@@ -24,7 +24,7 @@ public class FlowerController : MonoBehaviour {
 
 	void ShowFlowers()
 	{
-		int tPopLevel = 0;
+		int popLevel = 0;
 		if (CharacterIndex == 0) {
 			ThisLevel= GameManager.Instance.Heidi;
 		}
@@ -42,33 +42,33 @@ public class FlowerController : MonoBehaviour {
 		}		
 		// Each character's array is indexed by LastState; a CharacterIndex outside 0–4 leaves
 		// ThisLevel null.
-		tPopLevel = ThisLevel[GameManager.Instance.LastState];
+		popLevel = ThisLevel[GameManager.Instance.LastState];
 		// The first showing per character plays the pop animation and marks it popped; later
 		// showings use the static Show triggers.
 		if (GameManager.Instance.Popped [CharacterIndex] == 0) {
-			if(tPopLevel == 0)
+			if(popLevel == 0)
 				_Animator.SetTrigger ("Show_None");
 			else
 			{
-				if(tPopLevel == 1)
+				if(popLevel == 1)
 					_Animator.SetTrigger ("Pop_01");
-				if(tPopLevel == 2)
+				if(popLevel == 2)
 					_Animator.SetTrigger ("Pop_02");
 				// Any level of 3 or more shows the top flower.
-				if(tPopLevel >= 3)
+				if(popLevel >= 3)
 					_Animator.SetTrigger ("Pop_03");
 			}
 			GameManager.Instance.Popped [CharacterIndex] = 1;
 		} else {
-			if(tPopLevel == 0)
+			if(popLevel == 0)
 				_Animator.SetTrigger ("Show_None");
 			else
 			{
-				if(tPopLevel == 1)
+				if(popLevel == 1)
 					_Animator.SetTrigger ("Show_01");
-				if(tPopLevel == 2)
+				if(popLevel == 2)
 					_Animator.SetTrigger ("Show_02");
-				if(tPopLevel >= 3)
+				if(popLevel >= 3)
 					_Animator.SetTrigger ("Show_03");
 			}
 		}

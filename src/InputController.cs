@@ -365,7 +365,7 @@ public class InputController : MonoBehaviour
         SwipeDelta = new Vector2(0, 0);
         // A zero delta ends the current swipe and re-arms it. On handhelds GetInput zeroes the
         // delta in every frame without a touch.
-        if (this.InputDelta.sqrMagnitude == 0)
+        if (InputDelta.sqrMagnitude == 0)
         {
             swiping = false;
             eventSent = false;
@@ -374,10 +374,10 @@ public class InputController : MonoBehaviour
         {
             // On the first frame of movement only the start point is stored, and the early return
             // skips tap handling and world-position updates for that frame.
-            if (!this.swiping)
+            if (!swiping)
             {
                 swiping = true;
-                lastPosition = this.InputPosition;
+                lastPosition = InputPosition;
                 return;
             }
             else if (!eventSent)
@@ -385,21 +385,21 @@ public class InputController : MonoBehaviour
                 // The second moving frame decides the direction, with no distance threshold. A
                 // start of (100,200) and a current position of (140,190) give (40,-10), which sets
                 // both SwipedRight and SwipedDown.
-                Vector2 a = this.InputPosition - this.lastPosition;
-                SwipeDelta = a;
-                if (a.x > 0)
+                Vector2 delta = InputPosition - lastPosition;
+                SwipeDelta = delta;
+                if (delta.x > 0)
                 {
                     SwipedRight = true;
                 }
-                if (a.x < 0)
+                if (delta.x < 0)
                 {
                     SwipedLeft = true;
                 }
-                if (a.y > 0)
+                if (delta.y > 0)
                 {
                     SwipedUp = true;
                 }
-                if (a.y < 0)
+                if (delta.y < 0)
                 {
                     SwipedDown = true;
                 }
@@ -410,7 +410,7 @@ public class InputController : MonoBehaviour
         }
         if (Application.isEditor)
         {
-            this.UpdateCanvas();
+            UpdateCanvas();
         }
 		// IsDown stays true until a release, unlike InputDown, which tracks single events.
 		if(InputDown)
@@ -451,14 +451,14 @@ public class InputController : MonoBehaviour
                 Tapped=true;
                 // The coroutine clears the flag after 0.1 seconds, in addition to the per-frame
                 // clearing above.
-                this.StartCoroutine(this.ResetTap());
+                StartCoroutine(ResetTap());
 				
 			}
 			if ((Time.time-InputTimer>ShortTapTime) &&  (Time.time-InputTimer<=LongTapTime))
 			{
                 LongTapped =true;
                 LongTappedTime =Time.time;
-                this.StartCoroutine(this.ResetLongTap());
+                StartCoroutine(ResetLongTap());
 			}
 			IsReleased=false;
 		}
@@ -664,11 +664,6 @@ public class InputController : MonoBehaviour
 			ObjectSilhouette[6]=ObjectCamera.WorldToScreenPoint(new Vector3(objectBound.center.x -objectBound.extents.x,objectBound.center.y -objectBound.extents.y,objectBound.center.z +objectBound.extents.z));
 			ObjectSilhouette[7]=ObjectCamera.WorldToScreenPoint(new Vector3(objectBound.center.x -objectBound.extents.x,objectBound.center.y -objectBound.extents.y,objectBound.center.z - objectBound.extents.z));
 			
-			for (int i = 0; i < ObjectSilhouette.Length; ++i)
-			{
-				ObjectSilhouette[i].y=ObjectSilhouette[i].y;
-			}
-			
 			// The minimum and maximum are taken per component over the projected corners to form
 			// the enclosing pixel rectangle.
 			Vector3 min = ObjectSilhouette[0];
@@ -706,7 +701,7 @@ public class InputController : MonoBehaviour
             if (Input.touchCount > 0)
             {
 
-				InputDelta = Input.GetTouch(0).deltaPosition; //ADDITION ADDED TO CALCULATE SWIPE
+				InputDelta = Input.GetTouch(0).deltaPosition;
 				
 
                 if (Input.touchCount > 0)
@@ -965,8 +960,8 @@ public class InputController : MonoBehaviour
     /// Swipe state: the start point of the current movement, the first measured movement, whether a
     /// movement is in progress, and whether it has already produced its event.
     /// </summary>
-    private UnityEngine.Vector2 lastPosition;
-    public UnityEngine.Vector2 SwipeDelta;
+    private Vector2 lastPosition;
+    public Vector2 SwipeDelta;
     private bool swiping;
     private bool eventSent;
 
