@@ -10,12 +10,14 @@ namespace Example
 		public string Down;
 		public string Up;
 		bool held;
+		InputController input;
+
+		void Start() { input = GameObject.FindWithTag("InputController").GetComponent<InputController>(); }
 
 		void Update()
 		{
 			if (Input.touchCount == 0) return;
 			Touch touch = Input.GetTouch(0);
-			InputController input = GameObject.FindWithTag("InputController").GetComponent<InputController>();
 			if (touch.phase == TouchPhase.Began && input.GetScreenRect(gameObject).Contains(touch.position))
 			{
 				held = true;
@@ -45,10 +47,12 @@ namespace Example
 	{
 		public GameObject Submenu;
 		int played;
+		Animator animator;
+
+		void Start() { animator = GetComponent<Animator>(); }
 
 		void LateUpdate()
 		{
-			Animator animator = GetComponent<Animator>();
 			for (; played < animator.triggers.Count; played++)
 			{
 				string clip = animator.triggers[played];
